@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Qarth;
+
+namespace SydaTia.Game {
+    /// <summary>
+    /// Declares no members; all of its behaviour comes from AbstractPanel.
+    /// </summary>
+    public class GuideMaskPanel : AbstractPanel {
+    }
+}
