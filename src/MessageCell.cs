@@ -1,4 +1,5 @@
 using System;
+using Qarth;
 
 namespace SydaTia.Game
 {

@@ -9,7 +9,8 @@ namespace SydaTia.Game
 {
     public class NetworkTimer : TMonoSingleton<NetworkTimer>
     {
-        string m_ReqUrl = "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1";
+        // The GAME_NETTIME_URL setting points the request at another server.
+        string m_ReqUrl = Environment.GetEnvironmentVariable("GAME_NETTIME_URL") ?? "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1";
 
         public void GetNetTime(Action<string> callback)
         {

@@ -13,7 +13,7 @@ namespace SydaTia.Game
         public DateTime m_dateTime;
 
         // 从百度获取服务器时间
-        public void GetNetWorkCallBackDateTime(Action<bool> action)
+        public void GetNetWorkCallBackDateTime(Action<bool> action = null)
         {
             if (!CheckNetWork())
             {
@@ -29,7 +29,8 @@ namespace SydaTia.Game
             string strDateTime = string.Empty;
             try
             {
-                wrt = System.Net.WebRequest.Create("https://www.baidu.com");
+                // The GAME_WEBTIME_URL setting points the request at another server.
+                wrt = System.Net.WebRequest.Create(Environment.GetEnvironmentVariable("GAME_WEBTIME_URL") ?? "https://www.baidu.com");
                 // Milliseconds; GetResponse blocks the calling thread for up to 3 seconds.
                 wrt.Timeout = 3000;
                 wrt.Credentials = System.Net.CredentialCache.DefaultCredentials;

@@ -32,6 +32,8 @@ namespace SydaTia
 
 		//狮子类
 		LionIdle = 13,
+
+		Stroll = 14,
     }
 
 }

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.SceneManagement: the game runs in the one scene the host builds.
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        public static int sceneCount { get { return 1; } }
+    }
+}
