@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the built example as a child process with a data folder of its own, feeds it
+    /// commands and hands back what it printed; the save in the folder can be read and written.
+    /// </summary>
+    public sealed class GameRun
+    {
+        static readonly Lazy<string> s_FreshSave = new Lazy<string>(() =>
+        {
+            var run = new GameRun();
+            run.Play("wait 1");
+            return File.ReadAllText(run.SavePath);
+        });
+
+        public readonly string DataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+        public readonly Dictionary<string, string> Env = new Dictionary<string, string>();
+        public string Log { get; private set; }
+
+        public GameRun()
+        {
+            Directory.CreateDirectory(DataPath);
+        }
+
+        public string SavePath { get { return Path.Combine(DataPath, "GameData.json"); } }
+
+        /// <summary>
+        /// A run whose save is a new player's save changed by edit.
+        /// </summary>
+        public static GameRun WithSave(Action<JsonNode> edit)
+        {
+            var run = new GameRun();
+            JsonNode save = JsonNode.Parse(s_FreshSave.Value);
+            edit(save);
+            run.WriteSave(save);
+            return run;
+        }
+
+        public JsonNode ReadSave()
+        {
+            return JsonNode.Parse(File.ReadAllText(SavePath));
+        }
+
+        public void WriteSave(JsonNode save)
+        {
+            File.WriteAllText(SavePath, save.ToJsonString());
+        }
+
+        /// <summary>
+        /// Runs the commands, then quit; answers each screen the game printed.
+        /// </summary>
+        public List<string> Play(params string[] commands)
+        {
+            var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.Environment["GAME_DATA_PATH"] = DataPath;
+            foreach (KeyValuePair<string, string> pair in Env)
+            {
+                info.Environment[pair.Key] = pair.Value;
+            }
+            using Process process = Process.Start(info);
+            var error = process.StandardError.ReadToEndAsync();
+            foreach (string command in commands)
+            {
+                process.StandardInput.WriteLine(command);
+            }
+            process.StandardInput.WriteLine("quit");
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            if (!process.WaitForExit(300000))
+            {
+                process.Kill();
+                throw new TimeoutException("The game did not quit.");
+            }
+            Log = error.Result;
+            Assert.DoesNotContain("Exception:", Log);
+            return output.Split("--\n").Where(s => s.Trim().Length > 0).ToList();
+        }
+
+        public static string Line(string screen, string pathTail)
+        {
+            return screen.Split('\n').FirstOrDefault(l => l.Contains(pathTail));
+        }
+
+        public static string Text(string screen, string pathTail)
+        {
+            string line = screen.Split('\n').FirstOrDefault(l => l.Contains(pathTail + ": \""));
+            return line == null ? null : line.Substring(line.IndexOf(": \"") + 3).TrimEnd('"');
+        }
+
+        public static JsonNode Booth(JsonNode save, int id)
+        {
+            return save["m_Seven_BoothData"]["Seven_DataList"].AsArray().First(b => (int)b["id"] == id);
+        }
+
+        public static string Coin(JsonNode save, int id)
+        {
+            return (string)save["m_CoinData"]["AllTypeCoinDataList"].AsArray().First(c => (int)c["id"] == id)["Count"];
+        }
+
+        public static void SetCoin(JsonNode save, int id, long count)
+        {
+            save["m_CoinData"]["AllTypeCoinDataList"].AsArray().First(c => (int)c["id"] == id)["Count"] = count.ToString();
+        }
+
+        public static void FinishGuides(JsonNode save, params int[] ids)
+        {
+            foreach (JsonNode guide in save["m_MyGuideData"]["AllMyGuideBaseDataList"].AsArray())
+            {
+                if (ids.Contains((int)guide["id"]))
+                {
+                    guide["isFinish"] = true;
+                }
+            }
+        }
+    }
+}
