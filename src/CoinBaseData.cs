@@ -33,8 +33,8 @@ namespace SydaTia.Game
         // 减少数量
         public void Decale(BigInteger A)
         {
-            // Adds A as given, so callers pass a negative amount to reduce.
-            BigInteger newcount = new BigInteger(Count) + A;
+            // Takes A away; the result is clamped at 0.
+            BigInteger newcount = new BigInteger(Count) - A;
             if (newcount <= 0)
             {
                 newcount = 0;

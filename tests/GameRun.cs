@@ -125,5 +125,10 @@ namespace Tests
                 }
             }
         }
+
+        public static void FinishAllGuides(JsonNode save)
+        {
+            FinishGuides(save, Enumerable.Range(0, 15).ToArray());
+        }
     }
 }

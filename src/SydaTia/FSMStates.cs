@@ -130,13 +130,6 @@ namespace SydaTia.Game
         //这个方法极少被用到。
         public void DeleteState(StateID id)
         {
-            // QueueMove (0) is treated as the null id here, so that state can never be deleted.
-            if(id == StateID.QueueMove)
-			{
-				Log.e("FSM ERROR: NullStateID is not allowed for a real state");
-                return;
-            }
-
             //最坏情况下查找自身状态数目的状态量，删除掉那个值。
             foreach (FSMState state in states)
             {
@@ -155,12 +148,6 @@ namespace SydaTia.Game
         //这个方法只能作为一个跳跃状态的方法。
         public void ChangeState(StateID id)
         {
-            //首先排除Null问题。
-            if(id == StateID.QueueMove)
-            {
-				Log.e("FSM ERROR: State " + currentStateID.ToString() + " does not have a target state ");
-                return;
-			}
 			// The id is updated even when no matching state exists. In that case currentState
 			// stays unchanged and out of sync with it.
 			currentStateID = id;
