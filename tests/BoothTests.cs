@@ -71,6 +71,22 @@ namespace Tests
         }
 
         [Fact]
+        public void LevelFiveHundredShowsTheTopView()
+        {
+            GameRun run = GameRun.WithSave(save =>
+            {
+                GameRun.FinishAllGuides(save);
+                GameRun.Booth(save, 1)["unlock"] = true;
+                GameRun.Booth(save, 1)["lv"] = 499;
+                GameRun.SetCoin(save, 1, 1000000000);
+            });
+            string panel = run.Play("wait 1", "tap Booth1/booth_LevelUpBtn", "wait 1", "tap BoothLevelUpPanel/m_LongClickBtn", "wait 0.5", "screen BoothLevelUpPanel")[0];
+            Assert.NotNull(GameRun.Text(panel, "m_TopText/m_TopLevelLan"));
+            Assert.Null(GameRun.Text(panel, "m_LowText/m_NowLevel"));
+            Assert.Equal(500, (int)GameRun.Booth(run.ReadSave(), 1)["lv"]);
+        }
+
+        [Fact]
         public void CustomersBuyFoodAndPay()
         {
             GameRun run = Street(0);
