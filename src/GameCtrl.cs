@@ -41,7 +41,7 @@ namespace SydaTia.Game
         private List<Booth> CanBigLevelUpList;
         private Transform LionTrans;
         public Transform m_ShipTrans;
-        public MakeFoodSpeedUpState m_SpeedUpState;
+        public MakeFoodSpeedUpState m_SpeedUpState = MakeFoodSpeedUpState.Nomarl;
         public int StreetType;
 
         public int StreetGold;

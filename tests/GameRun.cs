@@ -55,9 +55,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the commands, then quit; answers each screen the game printed.
+        /// Starts the game; commands go to it one by one through the session.
         /// </summary>
-        public List<string> Play(params string[] commands)
+        public Session Start()
         {
             var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
             {
@@ -70,23 +70,79 @@ namespace Tests
             {
                 info.Environment[pair.Key] = pair.Value;
             }
-            using Process process = Process.Start(info);
-            var error = process.StandardError.ReadToEndAsync();
-            foreach (string command in commands)
+            return new Session(this, Process.Start(info));
+        }
+
+        /// <summary>
+        /// Runs the commands, then quit; answers each screen the game printed.
+        /// </summary>
+        public List<string> Play(params string[] commands)
+        {
+            var screens = new List<string>();
+            using (Session session = Start())
             {
-                process.StandardInput.WriteLine(command);
+                foreach (string command in commands)
+                {
+                    if (command.StartsWith("screen"))
+                    {
+                        screens.Add(session.Screen(command));
+                    }
+                    else
+                    {
+                        session.Send(command);
+                    }
+                }
             }
-            process.StandardInput.WriteLine("quit");
-            process.StandardInput.Close();
-            string output = process.StandardOutput.ReadToEnd();
-            if (!process.WaitForExit(300000))
+            return screens;
+        }
+
+        public sealed class Session : IDisposable
+        {
+            readonly GameRun m_Run;
+            readonly Process m_Process;
+            readonly System.Threading.Tasks.Task<string> m_Error;
+
+            internal Session(GameRun run, Process process)
             {
-                process.Kill();
-                throw new TimeoutException("The game did not quit.");
+                m_Run = run;
+                m_Process = process;
+                m_Error = process.StandardError.ReadToEndAsync();
             }
-            Log = error.Result;
-            Assert.DoesNotContain("Exception:", Log);
-            return output.Split("--\n").Where(s => s.Trim().Length > 0).ToList();
+
+            public void Send(string command)
+            {
+                m_Process.StandardInput.WriteLine(command);
+            }
+
+            /// <summary>
+            /// Sends a screen command and waits for what it prints.
+            /// </summary>
+            public string Screen(string command = "screen")
+            {
+                Send(command);
+                m_Process.StandardInput.Flush();
+                var lines = new List<string>();
+                string line;
+                while ((line = m_Process.StandardOutput.ReadLine()) != null && line != "--")
+                {
+                    lines.Add(line);
+                }
+                return string.Join("\n", lines);
+            }
+
+            public void Dispose()
+            {
+                Send("quit");
+                m_Process.StandardInput.Close();
+                m_Process.StandardOutput.ReadToEnd();
+                if (!m_Process.WaitForExit(300000))
+                {
+                    m_Process.Kill();
+                    throw new TimeoutException("The game did not quit.");
+                }
+                m_Run.Log = m_Error.Result;
+                Assert.DoesNotContain("Exception:", m_Run.Log);
+            }
         }
 
         public static string Line(string screen, string pathTail)

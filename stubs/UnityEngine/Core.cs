@@ -203,9 +203,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            var c = (Component)Activator.CreateInstance(type, true);
-            c.m_GameObject = this;
-            m_Components.Add(c);
+            Component c = ObjectCloner.NewComponent(type, this);
             if (activeInHierarchy)
             {
                 EngineLoop.Activate(c);

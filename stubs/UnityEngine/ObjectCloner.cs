@@ -1,5 +1,6 @@
-// Stand-in for Unity's Instantiate: a deep clone of a GameObject tree whose serialized fields are
-// copied, with references inside the cloned tree pointing at the clones.
+// Stand-in for Unity's serializer as Instantiate and new components use it: a deep clone of a
+// GameObject tree copies the serialized fields, with references inside the cloned tree pointing at
+// the clones; a new component's serialized strings, lists and arrays start empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -40,10 +41,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
-                copy.m_GameObject = clone;
-                clone.m_Components.Add(copy);
-                map[c] = copy;
+                map[c] = NewComponent(c.GetType(), clone);
             }
             foreach (Transform child in source.transform.m_Children)
             {
@@ -52,6 +50,37 @@ namespace UnityEngine
                 clone.transform.m_Children.Add(childClone.transform);
             }
             return clone;
+        }
+
+        /// <summary>
+        /// A new component on go. As Unity's serializer does, its serialized strings, lists and
+        /// arrays start empty rather than null.
+        /// </summary>
+        public static Component NewComponent(Type type, GameObject go)
+        {
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.m_GameObject = go;
+            go.m_Components.Add(c);
+            foreach (FieldInfo f in SerializedFields(type))
+            {
+                if (f.GetValue(c) != null)
+                {
+                    continue;
+                }
+                if (f.FieldType == typeof(string))
+                {
+                    f.SetValue(c, "");
+                }
+                else if (f.FieldType.IsArray)
+                {
+                    f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                }
+                else if (f.FieldType.IsGenericType)
+                {
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                }
+            }
+            return c;
         }
 
         /// <summary>
