@@ -264,7 +264,7 @@ namespace SydaTia.Game
 				}
 				TSingleton<EventSystem>.S.Send(EventID.OnBoostTimeRefresh);
 				SetDataDirty();
-			}, 1f);
+			}, 1f, -1);
 		}
 		private void CheckDoubleTime()
 		{

@@ -121,8 +121,8 @@ namespace SydaTia.Game
             m_Icon.SetNativeSize();
             path = TMonoSingleton<GameCtrl>.S.PathPoints;
             m_FillImg.fillAmount = 0;
-            // The order size is 20 or 30 when the range returns only 2 or 3.
-            AllCount = RandomHelper.Range(2, 3) * (10);
+            // The order size is 20 or 30.
+            AllCount = RandomHelper.Range(2, 4) * (10);
             NowCount = 0;
             // Seconds per item = produce time in seconds ÷ customers served, further divided by
             // the speed-up state. For example, 6000 ms with 3 customers at speed 1 gives 2 s per
