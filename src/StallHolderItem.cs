@@ -75,7 +75,7 @@ namespace SydaTia.Game
             // A snapshot of the gem balance, so OnCoinFresh events that leave gems unchanged are
             // ignored.
             m_LastDiamond = new BigInteger(DataClassHandler<GameData>.data.GetCoin(TMonoSingleton<GameCtrl>.S.StreetDaimond));
-            m_ItemData = DataClassHandler<GameData>.data.m_Seven_BoothData.GetSeven_Cell_Data(m_Id);
+            m_ItemData = DataClassHandler<GameData>.data.m_Seven_BoothData.GetSeven_Cell_Data(m_Id + (m_StreetId - 1) * 8);
             // With no data for this id, the cell is left as it was and no coin event is
             // registered.
             if (m_ItemData == null)
@@ -182,7 +182,7 @@ namespace SydaTia.Game
             if(new BigInteger(DataClassHandler<GameData>.data.GetCoin(TMonoSingleton<GameCtrl>.S.StreetDaimond))>=m_Upprice)
             {
                 DataClassHandler<GameData>.data.CostCoin(m_Upprice, TMonoSingleton<GameCtrl>.S.StreetDaimond);
-                DataClassHandler<GameData>.data.m_Seven_BoothData.AddBoothSellerLv(m_Id);
+                DataClassHandler<GameData>.data.m_Seven_BoothData.AddBoothSellerLv(m_ItemData.id);
                 UpdateMyUI(0);
                 DataClassHandler<GameData>.data.m_AchievementData.AddAchievement(AchievementType.UpgradeEmployee);
                 DataClassHandler<GameData>.data.m_DailyTaskData.AddDailyTask(DailyTaskType.SellerLevelUp);
