@@ -100,13 +100,18 @@ namespace Tests
         {
             readonly GameRun m_Run;
             readonly Process m_Process;
-            readonly System.Threading.Tasks.Task<string> m_Error;
+            readonly System.Threading.Thread m_ErrorReader;
+            string m_Error;
 
+            /// <summary>
+            /// The log is drained on a thread of its own, so a full pipe never stops the game.
+            /// </summary>
             internal Session(GameRun run, Process process)
             {
                 m_Run = run;
                 m_Process = process;
-                m_Error = process.StandardError.ReadToEndAsync();
+                m_ErrorReader = new System.Threading.Thread(() => m_Error = process.StandardError.ReadToEnd());
+                m_ErrorReader.Start();
             }
 
             public void Send(string command)
@@ -140,7 +145,8 @@ namespace Tests
                     m_Process.Kill();
                     throw new TimeoutException("The game did not quit.");
                 }
-                m_Run.Log = m_Error.Result;
+                m_ErrorReader.Join();
+                m_Run.Log = m_Error;
                 Assert.DoesNotContain("Exception:", m_Run.Log);
             }
         }

@@ -69,10 +69,12 @@ namespace Tests
                 save["m_StreetOfflineTime"][1] = DateTime.Now.AddHours(-1).ToString();
                 save["m_MyGuideData"]["AllMyGuideBaseDataList"].AsArray().First(g => (int)g["id"] == 13)["isFinish"] = false;
             });
-            string screen = run.Play("wait 1", "tap m_MapBtn", "wait 1", "tap Area2/m_ChooseButton", "wait 0.5", "tap Area2/m_EnterBtn", "wait 2", "screen UIRoot")[0];
-            Assert.Equal("Welcome to a new street!\\nEach street has its own gold.", GameRun.Text(screen, "MyGuideTipsPanel/m_Bubble/m_TipsText"));
-            // OfflinePanel's view belongs to the offline issue; until it lands the game logs that it is missing.
-            Assert.True(screen.Contains("/OfflinePanel") || run.Log.Contains("CGamingPanel/OfflinePanel"));
+            List<string> screens = run.Play("wait 1", "tap m_MapBtn", "wait 1", "tap Area2/m_ChooseButton", "wait 0.5", "tap Area2/m_EnterBtn", "wait 0.2",
+                "screen UIRoot", "wait 2", "screen UIRoot");
+            Assert.Contains("/OfflinePanel/", screens[0]);
+            // The guide closes the open panels when it starts.
+            Assert.Equal("Welcome to a new street!\\nEach street has its own gold.", GameRun.Text(screens[1], "MyGuideTipsPanel/m_Bubble/m_TipsText"));
+            Assert.DoesNotContain("/OfflinePanel/", screens[1]);
         }
 
         [Fact]
