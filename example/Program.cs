@@ -142,6 +142,7 @@ namespace Example
             if (tail.Length > 0 && under == null)
             {
                 Console.WriteLine("[nothing at " + tail + "]");
+                Console.WriteLine("--");
                 return;
             }
             string prefix = under == null ? null : EngineLoop.PathOf(under);

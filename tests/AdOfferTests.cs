@@ -124,7 +124,7 @@ namespace Tests
             Assert.Equal("Lion Dance", GameRun.Text(screens[0], "m_TitleLan"));
             Assert.Equal("02:50", GameRun.Text(screens[1], "m_LionTimeText"));
             // The lion shows nothing, so its screen is empty; a missing one would print "[nothing".
-            Assert.Equal(2, screens.Count);
+            Assert.Equal("", screens[2]);
             JsonNode save = run.ReadSave();
             JsonNode lion = save["m_LionData"]["AllTypeLionDataList"][0];
             Assert.Equal(2, (int)lion["m_MakeFoodSpeedUpState"]);
