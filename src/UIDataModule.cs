@@ -67,6 +67,7 @@ namespace SydaTia.Game
             UIDataTable.AddPanelData<UIID>(UIID.PopMsgPanel, null, "GamePanel/PopMsgPanel", true, (int)UIManager.EUILayer.Top);
             UIDataTable.AddPanelData<UIID>(UIID.MessageShowPanel, null, "GamePanel/MessageShowPanel", true, (int)UIManager.EUILayer.Bot);
             UIDataTable.AddPanelData<UIID>(UIID.ScoreFloatMsgPanel, null, "GamePanel/ScoreFloatMsgPanel", true, (int)UIManager.EUILayer.Bot);
+            UIDataTable.AddPanelData<UIID>(UIID.PopupPanel, null, "GamePanel/PopupPanel", true, (int)UIManager.EUILayer.Top);
 
             // RatePanel uses an EngineUI id but loads from the StarPanel folder.
             UIDataTable.AddPanelData<EngineUI>(EngineUI.RatePanel, null, "StarPanel/StarPanel", true, (int)UIManager.EUILayer.Bot);

@@ -137,8 +137,15 @@ namespace Tests
 
             public void Dispose()
             {
-                Send("quit");
-                m_Process.StandardInput.Close();
+                try
+                {
+                    Send("quit");
+                    m_Process.StandardInput.Close();
+                }
+                catch (IOException)
+                {
+                    // The game has quit on its own (the back key).
+                }
                 m_Process.StandardOutput.ReadToEnd();
                 if (!m_Process.WaitForExit(300000))
                 {
