@@ -23,7 +23,7 @@ namespace SydaTia.Game
             if (handler == null)
             {
                 handler = className.CreateHandler<IBaseHandler>();
-                m_DicHandler.Add(className,handler);
+                m_DicHandler[className] = handler;
             }
             return handler;
         }
