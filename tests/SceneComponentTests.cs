@@ -222,7 +222,7 @@ namespace Tests
         [Fact]
         public void GradientBlendsTheTwoNearestColours()
         {
-            Color[] colors = { Color.black, new Color(1, 0, 0, 1), Color.white };
+            Color[] colors = { new Color(0, 0, 0), new Color(1, 0, 0, 1), Color.white };
             Assert.Equal(new Color(1, 0.5f, 0.5f, 1), ColorGradientHelper.CalcualteColor(colors, 0.75f));
             Assert.Equal(Color.white, ColorGradientHelper.CalcualteColor(colors, 1.2f));
         }

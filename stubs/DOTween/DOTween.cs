@@ -76,7 +76,6 @@ namespace DG.Tweening
             if (s_Component == null)
             {
                 s_Component = new GameObject("[DOTween]").AddComponent<DOTweenComponent>();
-                UnityEngine.Object.DontDestroyOnLoad(s_Component.gameObject);
             }
         }
 

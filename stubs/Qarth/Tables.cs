@@ -95,11 +95,6 @@ namespace Qarth
         {
             return string.IsNullOrWhiteSpace(m_Field) ? 0 : int.Parse(m_Field, CultureInfo.InvariantCulture);
         }
-
-        public float ReadFloat()
-        {
-            return string.IsNullOrWhiteSpace(m_Field) ? 0 : float.Parse(m_Field, CultureInfo.InvariantCulture);
-        }
     }
 
     public class TableMgr : TSingleton<TableMgr>
@@ -206,45 +201,25 @@ namespace Qarth
     }
 
     /// <summary>
-    /// The const table: Id and Value. InitArrays splits the '|' lists of the keys that the
-    /// given type's string constants name.
+    /// The const table: Id and Value. InitArrays checks that every key the given type's string
+    /// constants name is in the table.
     /// </summary>
     public static class TDConstTable
     {
         static readonly TDRows s_Rows = new TDRows();
-        static readonly Dictionary<string, string[]> s_Arrays = new Dictionary<string, string[]>();
 
         public static readonly TDTableMetaData metaData = new TDTableMetaData(s_Rows.Parse, "Const");
 
-        public static string Get(string key)
-        {
-            foreach (Dictionary<string, string> row in s_Rows.rows)
-            {
-                if (row.TryGetValue("Id", out string id) && id == key)
-                {
-                    return row.TryGetValue("Value", out string v) ? v : "";
-                }
-            }
-            return null;
-        }
-
         public static void InitArrays(Type constType)
         {
-            s_Arrays.Clear();
             foreach (FieldInfo f in constType.GetFields(BindingFlags.Public | BindingFlags.Static))
             {
                 string key = f.GetValue(null) as string;
-                string value = key == null ? null : Get(key);
-                if (value != null)
+                if (key != null && !s_Rows.rows.Exists(row => row.TryGetValue("Id", out string id) && id == key))
                 {
-                    s_Arrays[key] = value.Split('|');
+                    Log.e("Const table lacks " + key);
                 }
             }
-        }
-
-        public static string[] GetArray(string key)
-        {
-            return s_Arrays.TryGetValue(key, out string[] array) ? array : null;
         }
     }
 

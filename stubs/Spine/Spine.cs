@@ -1,6 +1,5 @@
-// Stand-in for the Spine runtime (Spine, Spine.Unity): a skeleton keeps its skin and the
-// animation set on each track; nothing is drawn.
-using System.Collections.Generic;
+// Stand-in for the Spine runtime (Spine, Spine.Unity): skeletons take skins and animations, and
+// nothing is drawn.
 
 namespace Spine
 {
@@ -12,19 +11,9 @@ namespace Spine
 
     public class AnimationState
     {
-        readonly Dictionary<int, TrackEntry> m_Tracks = new Dictionary<int, TrackEntry>();
-
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry { animationName = animationName, loop = loop };
-            m_Tracks[trackIndex] = entry;
-            return entry;
-        }
-
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            m_Tracks.TryGetValue(trackIndex, out TrackEntry entry);
-            return entry;
+            return new TrackEntry { animationName = animationName, loop = loop };
         }
     }
 }
@@ -49,11 +38,8 @@ namespace Spine.Unity
             }
         }
 
-        public string skinName { get; private set; }
-
         public void Initialize(bool overwrite)
         {
-            skinName = initialSkinName;
             if (overwrite)
             {
                 m_State = new Spine.AnimationState();

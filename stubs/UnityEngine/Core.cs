@@ -16,14 +16,6 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type)
-        {
-        }
-    }
-
     public class Object
     {
         [NonSerialized] internal bool m_Destroyed;
@@ -117,10 +109,6 @@ namespace UnityEngine
                 return;
             }
             EngineLoop.QueueDestroy(obj, t);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
     }
 
@@ -379,20 +367,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineLoop.StopCoroutine(routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineLoop.StopCoroutines(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class Transform : Component, IEnumerable
@@ -565,11 +539,6 @@ namespace UnityEngine
             return m_Parent != null ? m_Parent.m_Children : EngineLoop.RootTransforms();
         }
 
-        public int GetSiblingIndex()
-        {
-            return Siblings().IndexOf(this);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -614,12 +583,6 @@ namespace UnityEngine
         {
             get { return m_SizeDelta; }
             set { m_SizeDelta = value; }
-        }
-
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
         public Vector3 anchoredPosition3D

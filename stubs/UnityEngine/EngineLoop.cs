@@ -245,11 +245,6 @@ namespace UnityEngine
             Step(co);
         }
 
-        internal static void StopCoroutine(Coroutine co)
-        {
-            s_Coroutines.Remove(co);
-        }
-
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             s_Coroutines.RemoveAll(c => c.m_Owner == owner);

@@ -14,12 +14,6 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
-
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
@@ -52,7 +46,6 @@ namespace UnityEngine
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
         {
@@ -97,8 +90,6 @@ namespace UnityEngine
     {
         public Vector3 eulerAngles;
 
-        public static Quaternion identity { get { return new Quaternion(); } }
-
         public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
         public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
     }
@@ -119,7 +110,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
         public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
@@ -156,9 +146,7 @@ namespace UnityEngine
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-        public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
         public static float Clamp(float value, float min, float max)
         {

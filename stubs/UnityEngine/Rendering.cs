@@ -19,7 +19,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 10f;
-        public bool orthographic = true;
 
         /// <summary>
         /// Orthographic view centred on the camera, Screen.height covering 2 × orthographicSize.
@@ -30,28 +29,11 @@ namespace UnityEngine
             Vector3 d = world - transform.position;
             return new Vector3(Screen.width / 2f + d.x * unit, Screen.height / 2f + d.y * unit, world.z);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 screen)
-        {
-            float unit = Screen.height / (2f * orthographicSize);
-            Vector3 p = transform.position;
-            return new Vector3(p.x + (screen.x - Screen.width / 2f) / unit, p.y + (screen.y - Screen.height / 2f) / unit, screen.z);
-        }
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace,
     }
 
     public class Canvas : Behaviour
     {
         public int sortingOrder;
-        public bool overrideSorting;
-        public RenderMode renderMode;
-        public Camera worldCamera;
     }
 
     public class SpriteRenderer : Behaviour
@@ -68,10 +50,6 @@ namespace UnityEngine
 
         public void Play() { m_Playing = true; }
         public void Stop() { m_Playing = false; }
-    }
-
-    public class Font : Object
-    {
     }
 
     public struct TextGenerationSettings

@@ -11,35 +11,24 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedDeltaTime { get; set; } = 1f / 30f;
-        public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
 
+        /// <summary>
+        /// Scaled and real time both advance by dt; nothing changes the time scale.
+        /// </summary>
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
-            deltaTime = dt * timeScale;
-            time += deltaTime;
-            fixedDeltaTime = dt;
-            frameCount++;
+            deltaTime = dt;
+            time += dt;
         }
     }
 
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
         Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        F1 = 282, F2, F3, F4,
     }
 
     /// <summary>
@@ -80,13 +69,6 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork,
     }
 
-    public enum RuntimePlatform
-    {
-        LinuxPlayer,
-        Android,
-        IPhonePlayer,
-    }
-
     public static class Application
     {
         /// <summary>
@@ -96,8 +78,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; }
         public static bool isQuitting { get; private set; }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static string persistentDataPath
@@ -126,7 +106,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -176,30 +155,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-        public static void SetString(string key, string value) { Set(key, value.Replace("\n", "\\n")); }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0)
-        {
-            return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Values.TryGetValue(key, out string v) ? v.Replace("\\n", "\n") : defaultValue;
-        }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
         }
 
         public static void Save()
@@ -217,21 +176,6 @@ namespace UnityEngine
     {
         static System.Random s_Random = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            s_Random = new System.Random(seed);
-        }
-
-        public static float value { get { return (float)s_Random.NextDouble(); } }
-
-        /// <summary>
-        /// Integer range: min inclusive, max exclusive (min when max is not above it).
-        /// </summary>
-        public static int Range(int min, int max)
-        {
-            return max <= min ? min : s_Random.Next(min, max);
-        }
-
         /// <summary>
         /// Float range: both ends inclusive.
         /// </summary>
@@ -244,8 +188,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine("[Log] " + message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("[Warning] " + message); }
-        public static void LogError(object message) { Console.Error.WriteLine("[Error] " + message); }
         public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
     }
 }

@@ -3,6 +3,5 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static int sceneCount { get { return 1; } }
     }
 }

@@ -9,8 +9,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
 
-        public bool raycastTarget = true;
-
         public virtual Color color
         {
             get { return m_Color; }
