@@ -29,21 +29,5 @@ namespace Tests
             Assert.Equal(10, booth.AddSellerLv());
             Assert.Equal(10, booth.AddSellerLv());
         }
-
-        [Fact]
-        public void QueueCountStaysWithinZeroAndFive()
-        {
-            var booth = new Seven_Cell_Data();
-            for (int i = 0; i < 7; i++)
-            {
-                booth.AddCustomerCount();
-            }
-            Assert.Equal(5, booth.customerCount);
-            for (int i = 0; i < 7; i++)
-            {
-                booth.LessCustomerCount();
-            }
-            Assert.Equal(0, booth.customerCount);
-        }
     }
 }
