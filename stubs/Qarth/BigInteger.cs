@@ -3,7 +3,7 @@ using System;
 
 namespace Qarth
 {
-    public class BigInteger : IComparable<BigInteger>
+    public class BigInteger
     {
         readonly System.Numerics.BigInteger m_Value;
 
@@ -47,7 +47,6 @@ namespace Qarth
 
         public static bool operator !=(BigInteger a, BigInteger b) { return !(a == b); }
 
-        public int CompareTo(BigInteger other) { return m_Value.CompareTo(other.m_Value); }
         public override bool Equals(object obj) { return obj is BigInteger b && b.m_Value == m_Value; }
         public override int GetHashCode() { return m_Value.GetHashCode(); }
         public override string ToString() { return m_Value.ToString(); }

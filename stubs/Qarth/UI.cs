@@ -65,11 +65,11 @@ namespace Qarth
 
         static readonly Dictionary<object, Data> s_Data = new Dictionary<object, Data>();
 
-        public static bool abMode { get; private set; }
-
+        /// <summary>
+        /// Panels load from the Resources folder in either mode.
+        /// </summary>
         public static void SetABMode(bool mode)
         {
-            abMode = mode;
         }
 
         public static void AddPanelData<T>(T uiid, string name, string path, bool singleton = true, int layer = 0) where T : IConvertible

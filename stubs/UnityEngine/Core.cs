@@ -369,7 +369,7 @@ namespace UnityEngine
 
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform m_Parent;
         [NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
@@ -381,11 +381,6 @@ namespace UnityEngine
         {
             get { return m_Parent; }
             set { SetParent(value); }
-        }
-
-        public Transform root
-        {
-            get { return m_Parent == null ? this : m_Parent.root; }
         }
 
         public int childCount { get { return m_Children.Count; } }
@@ -418,12 +413,6 @@ namespace UnityEngine
         {
             get { return m_Parent == null ? localEulerAngles : m_Parent.eulerAngles + localEulerAngles; }
             set { localEulerAngles = m_Parent == null ? value : value - m_Parent.eulerAngles; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return Quaternion.Euler(eulerAngles); }
-            set { eulerAngles = value.eulerAngles; }
         }
 
         public Vector3 lossyScale
@@ -558,11 +547,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return new List<Transform>(m_Children).GetEnumerator();
         }
     }
 

@@ -463,11 +463,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -477,7 +473,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public virtual bool isDone { get; internal set; }
     }

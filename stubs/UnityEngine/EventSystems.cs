@@ -21,14 +21,8 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public GameObject pointerPress;
-
         public PointerEventData(EventSystem eventSystem)
         {
         }
@@ -64,7 +58,7 @@ namespace UnityEngine.EventSystems
         {
             if (target.activeInHierarchy)
             {
-                var data = new PointerEventData(current) { pointerPress = target };
+                var data = new PointerEventData(current);
                 Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data));
             }
         }
@@ -76,7 +70,7 @@ namespace UnityEngine.EventSystems
         {
             if (target.activeInHierarchy)
             {
-                var data = new PointerEventData(current) { pointerPress = target };
+                var data = new PointerEventData(current);
                 Execute<IPointerUpHandler>(target, h => h.OnPointerUp(data));
                 Execute<IPointerClickHandler>(target, h => h.OnPointerClick(data));
             }

@@ -49,15 +49,10 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(url);
         }
 
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public UnityWebRequestAsyncOperation Send()
         {
             m_Operation = new UnityWebRequestAsyncOperation { m_Task = Run() };
             return m_Operation;
-        }
-
-        public UnityWebRequestAsyncOperation Send()
-        {
-            return SendWebRequest();
         }
 
         async Task Run()

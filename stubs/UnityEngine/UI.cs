@@ -93,15 +93,9 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic != null ? m_TargetGraphic : GetComponent<Graphic>(); }
-            set { m_TargetGraphic = value; }
-        }
-
         public Image image
         {
-            get { return targetGraphic as Image; }
+            get { return (m_TargetGraphic != null ? m_TargetGraphic : GetComponent<Graphic>()) as Image; }
             set { m_TargetGraphic = value; }
         }
 
