@@ -165,6 +165,7 @@ namespace SydaTia.Game
 				m_AchievementData = new AchievementData();
 			}
 			m_AchievementData.OndataLoadFinish();
+			m_DailyTaskData.OndataLoadFinish();
 			// Only an empty string is replaced. A null value is left as it is.
 			if(m_LastOfflineTime == string.Empty)
 			{
@@ -176,13 +177,12 @@ namespace SydaTia.Game
 			CheckMailList();//检查邮件列表长度
 			CheckReceviedGuestList();
 			CheckIsNewday(); //检查今日数据刷新
-			CheckOfflineTime();
-			CheckDoubleTime();//检查双倍收益存档
-
 			if(String.IsNullOrEmpty(m_CurentStreet))
 			{
 				m_CurentStreet = ((int)StreetType.One).ToString();
 			}
+			CheckOfflineTime();
+			CheckDoubleTime();//检查双倍收益存档
 		
 
 			//给老存档做转化：
@@ -330,7 +330,7 @@ namespace SydaTia.Game
 			}
 			// Resets the current street's own timestamp as well. The elapsed seconds it returns
 			// are discarded here.
-			GetToNewStreetCheckTime(TMonoSingleton<GameCtrl>.S.StreetType); //初始化街道时间
+			GetToNewStreetCheckTime(GetCurrentStreet()); //初始化街道时间
 			// Overwrites the stamp with now, so the next load measures only the time since this
 			// load.
 			SetLastOfflineTime();//重置数据主动保存时刻到即将被顶替

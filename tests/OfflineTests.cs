@@ -118,8 +118,17 @@ namespace Tests
                 save["m_MailList"].AsArray().RemoveAt(2);
                 save["m_StreetIsUnlockList"].AsArray().RemoveAt(3);
                 save["m_DoubleTime"] = 7200;
+                foreach (string list in new[] { "m_DailyTaskList", "m_DailyTaskLevel" })
+                {
+                    JsonArray tasks = save["m_DailyTaskData"][list].AsArray();
+                    while (tasks.Count > 3)
+                    {
+                        tasks.RemoveAt(3);
+                    }
+                }
             });
-            run.Play("wait 1");
+            string tasks = run.Play("wait 1", "tap OfflinePanel/m_NormalClaimBtn", "wait 1", "tap m_TeskBtn", "wait 1", "screen DailyTaskPanel")[0];
+            Assert.Equal(6, tasks.Split('\n').Count(l => l.Contains("DailyTaskItem(Clone)/m_NameText")));
             JsonNode loaded = run.ReadSave();
             JsonNode street1 = loaded["m_CookBookData"]["AllTypeCookBookDataList"].AsArray().First(c => (int)c["id"] == 0);
             Assert.Equal(new[] { 1, 2, 3 }, street1["m_CookBookedList"].AsArray().Select(n => (int)n));

@@ -78,6 +78,32 @@ namespace Tests
         }
 
         [Fact]
+        public void EachStreetPaysItsOwnTimeAway()
+        {
+            GameRun run = Street(save =>
+            {
+                for (int id = 2; id <= 10; id++)
+                {
+                    GameRun.Booth(save, id)["unlock"] = true;
+                }
+                string hourAgo = DateTime.Now.AddHours(-1).ToString();
+                save["m_StreetIsUnlockList"][1] = true;
+                save["m_CurentStreet"] = "1";
+                save["m_LastOfflineTime"] = hourAgo;
+                save["m_StreetOfflineTime"][1] = hourAgo;
+                save["m_StreetOfflineTime"][0] = DateTime.Now.AddHours(-2).ToString();
+            });
+            List<string> screens = run.Play("wait 1", "screen OfflinePanel", "tap OfflinePanel/m_NormalClaimBtn", "wait 1",
+                "tap m_MapBtn", "wait 1", "tap Area1/m_ChooseButton", "wait 0.5", "tap Area1/m_EnterBtn", "wait 2", "screen OfflinePanel",
+                "tap OfflinePanel/m_NormalClaimBtn", "wait 1", "tap m_MapBtn", "wait 1", "tap Area2/m_ChooseButton", "wait 0.5",
+                "tap Area2/m_EnterBtn", "wait 2", "screen UIRoot");
+            Assert.Contains("away for 1h0m.", GameRun.Text(screens[0], "m_DetailsText"));
+            Assert.Contains("away for 2h0m.", GameRun.Text(screens[1], "m_DetailsText"));
+            Assert.Equal("Herb Camp", GameRun.Text(screens[2], "m_StreetName"));
+            Assert.DoesNotContain("OfflinePanel", screens[2]);
+        }
+
+        [Fact]
         public void AreasShowTheirStatesAndAnswerWhatIsMissing()
         {
             using var server = new DateServer("21:00:00");
@@ -127,9 +153,11 @@ namespace Tests
             var run = new GameRun();
             string prefs = Path.Combine(run.DataPath, "PlayerPrefs.txt");
             List<string> screens = run.Play("wait 1", "tap m_SettingBtn", "wait 1", "screen SettingPanel", "tap m_BuzzerToggle", "wait 0.5",
-                "tap SettingPanel/m_CloseBtn", "wait 1", "screen UIRoot");
+                "screen SettingPanel", "tap SettingPanel/m_CloseBtn", "wait 1", "screen UIRoot");
+            Assert.Contains("SettingPanel/m_BuzzerToggle [toggle, on]", screens[0]);
             Assert.Contains("SettingPanel/m_CloseBtn [button]", screens[0]);
-            Assert.DoesNotContain("SettingPanel", screens[1]);
+            Assert.Contains("SettingPanel/m_BuzzerToggle [toggle, off]", screens[1]);
+            Assert.DoesNotContain("SettingPanel", screens[2]);
             Assert.Contains("BUZZER\t1", File.ReadAllLines(prefs));
 
             // Loaded as off, one tap turns it on again.
