@@ -133,8 +133,8 @@ namespace Example
         }
 
         /// <summary>
-        /// The renderer's stand-in: a line for each active object that shows a text, a button or
-        /// a sprite.
+        /// The renderer's stand-in: a line for each active object that shows a text, a button, a
+        /// toggle or a sprite.
         /// </summary>
         static void ShowScreen(string tail)
         {
@@ -164,6 +164,11 @@ namespace Example
                 if (button != null)
                 {
                     shown += button.isActiveAndEnabled && button.interactable ? " [button]" : " [button, off]";
+                }
+                Toggle toggle = go.GetComponent<Toggle>();
+                if (Shown(toggle))
+                {
+                    shown += toggle.isOn ? " [toggle, on]" : " [toggle, off]";
                 }
                 Image image = go.GetComponent<Image>();
                 SpriteRenderer sr = go.GetComponent<SpriteRenderer>();

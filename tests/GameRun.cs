@@ -28,6 +28,9 @@ namespace Tests
         public GameRun()
         {
             Directory.CreateDirectory(DataPath);
+            // A closed port on this machine; a test that serves its own time sets these again.
+            Env["GAME_WEBTIME_URL"] = "http://127.0.0.1:1/";
+            Env["GAME_NETTIME_URL"] = "http://127.0.0.1:1/";
         }
 
         public string SavePath { get { return Path.Combine(DataPath, "GameData.json"); } }

@@ -151,16 +151,11 @@ namespace Tests
         [Fact]
         public void WithoutAnAnswerSignInAndStreetFourStayClosed()
         {
-            var closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            int port = ((IPEndPoint)closed.LocalEndpoint).Port;
-            closed.Stop();
             GameRun run = GameRun.WithSave(save =>
             {
                 GameRun.FinishAllGuides(save);
                 GameRun.Booth(save, 4)["unlock"] = true;
             });
-            run.Env["GAME_WEBTIME_URL"] = "http://127.0.0.1:" + port + "/";
             List<string> screens = run.Play("wait 1", "screen GamingPanel", "tap m_MapBtn", "wait 1", "screen Area4");
             Assert.DoesNotContain("m_SignBtn", screens[0]);
             Assert.Equal("Closed", GameRun.Text(screens[1], "Area4/KaiFang"));
