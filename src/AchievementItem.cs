@@ -161,6 +161,7 @@ namespace SydaTia.Game
                 NeedCountNow = int.Parse(m_Requirmentarray[m_Requirmentarray.Length - 1]);
                 return;
             }
+            IsMax = false;
             NeedCountNow= int.Parse(m_Requirmentarray[DataClassHandler<GameData>.data.m_AchievementData.GetAchievementlevel(m_Achievementtype) - 1]);
 
             if (DataClassHandler<GameData>.data.m_AchievementData.GetAchievementTimes(m_Achievementtype) >= NeedCountNow)

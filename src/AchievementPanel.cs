@@ -35,7 +35,12 @@ namespace SydaTia.Game
             {
                 StreetId = (int)args[0];
             }
-            // One row per table entry, instantiated on every open and appended to AchItemList.
+            // One row per table entry, instantiated on every open; the rows of an earlier open go.
+            foreach (AchievementItem item in AchItemList)
+            {
+                Destroy(item.gameObject);
+            }
+            AchItemList.Clear();
             for (int i = 0; i < TDMyAchievementTable.count; i++)
             {
                 GameObject obj = Instantiate(m_listview);

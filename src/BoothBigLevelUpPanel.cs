@@ -97,6 +97,7 @@ namespace SydaTia.Game
         {
             base.OnPanelHideComplete();
             CloseSelfPanel();
+            m_ResLoader.ReleaseAllRes();
 
             CloseDependPanel<EngineUI>(EngineUI.MaskPanel);
         }

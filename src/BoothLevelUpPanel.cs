@@ -153,6 +153,7 @@ namespace SydaTia.Game
             }
             CloseSelfPanel();
             CloseDependPanel<EngineUI>(EngineUI.MaskPanel);
+            m_ResLoader.ReleaseAllRes();
         }
 
         private void UpdateUI()

@@ -47,8 +47,8 @@ namespace SydaTia.Game
                 m_NameImg.text = TDLanguageTable.Get($"BoothName_{m_Booth.booth_id}");
             }
 
-            // This spins the light without end; incremental loops keep adding 150 degrees every 2
-            // seconds.
+            // This spins the light until the panel hides; incremental loops keep adding 150 degrees
+            // every 2 seconds.
             m_LightImg.transform.DORotate(new Vector3(0, 0, 150), 2, RotateMode.Fast).SetLoops(-1, LoopType.Incremental);
 
             m_Title.text = TDLanguageTable.Get("UI_BoothLocked_Title");
@@ -78,6 +78,8 @@ namespace SydaTia.Game
             base.OnPanelHideComplete();
             CloseSelfPanel();
             CloseDependPanel<EngineUI>(EngineUI.MaskPanel);
+            m_LightImg.transform.DOKill();
+            m_ResLoader.ReleaseAllRes();
 
             // In gift mode the email collect panel opens after this one closes, even when no booth
             // was passed.

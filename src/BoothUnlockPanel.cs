@@ -68,6 +68,7 @@ namespace SydaTia.Game
             base.OnPanelHideComplete();
             CloseSelfPanel();
             CloseDependPanel(EngineUI.MaskPanel);
+            m_ResLoader.ReleaseAllRes();
         }
 
         void OnClickUnlock()

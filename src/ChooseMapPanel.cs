@@ -56,6 +56,7 @@ namespace SydaTia.Game
         protected override void BeforDestroy()
         {
             base.BeforDestroy();
+            m_ResLoader.ReleaseAllRes();
         }
 
         protected override void OnPanelHideComplete()

@@ -45,15 +45,16 @@ namespace SydaTia.Game
         {
             // Balances the Register in Init; Init registers again on each reuse of the row.
             TSingleton<EventSystem>.S.UnRegister(EventID.OnCoinFresh, UpdateCoinUI);
+            m_OnLock.onClick.RemoveListener(OnClick);
         }
 
         /// <summary>
         /// Coins are rechecked on click because the balance may have changed after the last
-        /// refresh.
+        /// refresh; a recipe already bought, as during the slide, is not bought again.
         /// </summary>
         void OnClick()
         {
-            if (m_CostT > new BigInteger(data.GetCoin(GameCtrl.S.StreetGold)))
+            if (m_CostT > new BigInteger(data.GetCoin(GameCtrl.S.StreetGold)) || data.m_CookBookData.GetTypeCookBookBaseData(GameCtrl.S.StreetType).m_CookBookedList.Contains(m_tdid))
             {
                 return;
             }

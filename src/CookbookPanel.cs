@@ -66,11 +66,11 @@ namespace SydaTia.Game
 
         public void UpdateList(CookbookItem item)
         {
-            // Searches at most ten ids ahead for one not yet bought; if none is found, the row
-            // keeps its old content.
+            // Searches at most ten ids ahead, within the street's recipes, for one not yet bought;
+            // if none is found, the row keeps its old content.
             for (int i = 0; i < 10; i++)
             {
-                if (edlist.Count > 0 && edlist.Where(a => a == id).ToList().Count == 0)
+                if (id < TDRecipeTable.GetDataWithTypeCount(GameCtrl.S.StreetType) && edlist.Count > 0 && edlist.Where(a => a == id).ToList().Count == 0)
                 {
                     item.Init(id, transform);
                     // After the row is moved to the end, child 0 is the lowest id still on offer.
@@ -87,6 +87,7 @@ namespace SydaTia.Game
         {
             base.OnPanelHideComplete();
             CloseSelfPanel();
+            m_ResLoader.ReleaseAllRes();
         }
 
     }

@@ -162,6 +162,7 @@ namespace SydaTia.Game
             }
             else
             {
+                IsMax = false;
                 string[] Requirementarray = m_TDDailyTask.requirement.Split('|');
                 NeedCountNow = int.Parse(Requirementarray[DataClassHandler<GameData>.data.m_DailyTaskData.GetDailyTasklevel(m_DailyTasktype) - 1]);
                 if (DataClassHandler<GameData>.data.m_DailyTaskData.GetDailyTaskTimes(m_DailyTasktype) >= NeedCountNow)

@@ -33,6 +33,12 @@ namespace SydaTia.Game
             {
                 StreetId = (int)args[0];
             }
+            // The rows of an earlier open go first.
+            foreach (DailyTaskItem item in AchItemList)
+            {
+                Destroy(item.gameObject);
+            }
+            AchItemList.Clear();
             //创建Item
             for (int i = 0; i < TDDailyTaskTable.count; i++)
             {

@@ -96,11 +96,9 @@ namespace SydaTia.Game
 
         private void UpdateMyUI()
         {
-            // Appends to m_ContentStr itself, so each call adds another sender line.
-            m_ContentStr = m_ContentStr + "\nFrom:" + m_PeopleStr;
-            // The content is spread across three text areas; text beyond the third area is cut
-            // off.
-            TextCount.SetTextWithEllipsis(m_Text1, m_Text2, m_Text3, m_ContentStr);
+            // The content, then the sender, is spread across three text areas; text beyond the
+            // third area is cut off.
+            TextCount.SetTextWithEllipsis(m_Text1, m_Text2, m_Text3, m_ContentStr + "\nFrom:" + m_PeopleStr);
             // The title arrives as a language key, while the content and sender arrive already
             // translated.
             m_TitleText.text = TDLanguageTable.Get(m_Titlestr);

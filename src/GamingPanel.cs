@@ -332,9 +332,6 @@ namespace SydaTia.Game
 					{
 						m_IsFinishGuide10 = true;
 						DataClassHandler<GameData>.data.m_MyGuideData.SetMyGuideBaseFinish(10);
-						// Returning here skips the cookbook red dot check and the diamond and
-						// income updates for this refresh.
-						return;
 					}
 					else
 					{
@@ -594,7 +591,9 @@ namespace SydaTia.Game
 			}
 			
 			// Ticks once per second without end and cancels itself when the time reaches zero; the
-			// time is saved on every tick so the remaining time can be restored.
+			// time is saved on every tick so the remaining time can be restored. A countdown still
+			// running is replaced.
+			Timer.S.Cancel(m_LionTimer);
 			m_LionTimer = TMonoSingleton<Timer>.S.MyPost2Scale(x =>
 			{
 				m_LionTime -= 1;

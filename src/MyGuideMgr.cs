@@ -31,7 +31,7 @@ namespace SydaTia.Game
                 case 0:
                     TSingleton<CameraController>.S.ActiveCamera(false);
 
-                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.MyGuideTipsPanel, null, GetGuideText(TDLanguageTable.Get(string.Format("MyGuide_{0}", id))),
+                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.MyGuideTipsPanel, null, GetGuideText(string.Format("MyGuide_{0}", id)),
                             Helper.String2Vector3(TDMyGuideTable.GetData(id).bubbleTarget)
                             , new Action(() => 
                             {

@@ -93,6 +93,7 @@ namespace SydaTia.Game
             // The hand tween loops forever, so it must be killed here or it keeps running after
             // close.
             m_Hand.DOKill();
+            m_TargetBtn.onClick.RemoveListener(OnClickTargetBtn);
             base.OnClose();
         }
         /// <summary>

@@ -49,6 +49,24 @@ namespace Tests
         }
 
         [Fact]
+        public void TheLastRecipesAreBoughtOnceAndNoOtherStreetsRefill()
+        {
+            GameRun run = GameRun.WithSave(save =>
+            {
+                GameRun.FinishAllGuides(save);
+                save["m_CoinData"]["AllTypeCoinDataList"][0]["Count"] = "1000000000000000000";
+                save["m_CookBookData"]["AllTypeCookBookDataList"][0]["m_CookBookedList"] = new JsonArray(Enumerable.Range(1, 160).Select(i => JsonValue.Create(i)).ToArray());
+            });
+            // A second tap during the row's slide finds the recipe bought.
+            string panel = run.Play("wait 1", "tap m_CookbookBtn", "wait 1", "tap " + Recipe, "tap " + Recipe, "wait 1", "screen CookbookPanel")[0];
+            // With no recipe of this street left to offer, the bought row stays as it was.
+            Assert.Equal(new[] { "400aa", "500aa", "630aa", "780aa", "320aa" }, Texts(panel, "m_OnLock/m_Cost"));
+            JsonNode save = run.ReadSave();
+            Assert.Equal(Enumerable.Range(1, 161), save["m_CookBookData"]["AllTypeCookBookDataList"][0]["m_CookBookedList"].AsArray().Select(n => (int)n));
+            Assert.Equal("680000000000000000", GameRun.Coin(save, 1));
+        }
+
+        [Fact]
         public void SellerUpgradeSpendsDiamondsUpToLevelTen()
         {
             GameRun run = GameRun.WithSave(save =>
@@ -167,7 +185,9 @@ namespace Tests
                 save["m_AchievementData"]["m_AcievementList"][1] = 30;
                 save["m_AchievementData"]["m_AchievementLevel"][1] = 2;
             });
-            string panel = run.Play("wait 1", "tap m_TeskBtn", "wait 1", "screen DailyTaskPanel")[0];
+            // Opened again while open, the panel still lists each task once.
+            string panel = run.Play("wait 1", "tap m_TeskBtn", "wait 1", "tap m_TeskBtn", "wait 1", "screen DailyTaskPanel")[0];
+            Assert.Equal(6, Texts(panel, "m_NameText").Count);
             Assert.Equal("Level up stalls 10 times", GameRun.Text(panel, "m_NameText"));
             Assert.Equal(new[] { "0/10", "0/1" }, Texts(panel, "m_FillPercentText").Take(2));
             JsonNode save = run.ReadSave();

@@ -26,6 +26,8 @@ namespace Tests
                 "tap Booth1/booth_LevelUpBtn", "wait 1", "tap BoothLevelUpPanel/m_CloseBtn", "wait 25", "screen",
                 "tap ShipObj(Clone)/m_IngImg/m_ClickBtn", "wait 1", "screen UIRoot");
             Assert.Equal("Welcome to the food street!\\nLet's open your first stall.", GameRun.Text(screens[0], TIPS));
+            // The bubble's text is looked up by its key once, not again by the text.
+            Assert.DoesNotContain("language key Welcome", run.Log);
             Assert.Equal("Tap the stall to open it.", GameRun.Text(screens[1], GUIDE + "/m_GuideTipsImg/m_GuideTipsText"));
             Assert.Contains(GUIDE + "/m_CircleShaderControl <guide_mask>", screens[1]);
             Assert.Equal("Your stall is open!\\nCustomers will come soon.", GameRun.Text(screens[2], TIPS));
