@@ -75,7 +75,7 @@ namespace SydaTia.Game
             //飘字球
             if (transform.childCount > 2)
             {
-                for (int i = 2; i < transform.childCount; i++)
+                for (int i = transform.childCount; i > 2; i--)
                 {
                     TMonoSingleton<GameObjectPoolMgr>.S.Recycle(transform.GetChild(2).gameObject);
                 }
@@ -108,6 +108,7 @@ namespace SydaTia.Game
             {
                 // With no booth to visit, the customer walks from point 1 straight to the exit.
                 ChangeStrollState(1, 12);
+                isCanFixUpdate = true;
                 return;
             }
 
@@ -258,7 +259,7 @@ namespace SydaTia.Game
             //飘字球
             if (transform.childCount > 2)
             {
-                for (int i = 2; i < transform.childCount; i++)
+                for (int i = transform.childCount; i > 2; i--)
                 {
                     TMonoSingleton<GameObjectPoolMgr>.S.Recycle(transform.GetChild(2).gameObject);
                 }

@@ -96,7 +96,7 @@ namespace SydaTia.Game
             text.localPosition = new Vector3(0, 215, 0);
             // Counter-flip the text against the customer's mirrored scale so the number stays
             // readable.
-            text.localScale = new Vector3(this.transform.localScale.x == -1 ? 1 : -1, 1, 1);
+            text.localScale = new Vector3(this.transform.localScale.x == -1 ? -1 : 1, 1, 1);
             text.GetComponent<CustomerCoinsText>().Init(StringHelper.FormatBigMoney(16));
             DataClassHandler<GameData>.data.AddCoin(16 , TMonoSingleton<GameCtrl>.S.StreetGold);
             // 播放走路动画

@@ -9,14 +9,13 @@ namespace SydaTia.Game
         [SerializeField] Canvas m_Canvas;
 
         /// <summary>
-        /// Even ids face left, odd face right. Sorting order is taken from the position before the
-        /// move.
+        /// Even ids face left, odd face right. Sorting order is taken from the new position.
         /// </summary>
         public void Init(int posid)
         {
-            m_Canvas.sortingOrder = (int)(transform.position.y * 10) * -1;
             transform.localScale = new Vector3(posid % 2 == 0 ? -1 : 1, 1, 1);
             transform.position = TMonoSingleton<GameCtrl>.S.PathPoints[TDBoothTable.GetData(posid).enterBoothId].position;
+            m_Canvas.sortingOrder = (int)(transform.position.y * 10) * -1;
         }
     }
 }

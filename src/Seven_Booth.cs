@@ -23,9 +23,7 @@ namespace SydaTia.Game
         /// </summary>
         private void OnEnable()
         {
-            booth_UnlockBtn.onClick.AddListener(() => {
-                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoothUnlockPanel, null, this);
-            });
+            booth_UnlockBtn.onClick.AddListener(OnClickUnlock);
             booth_LevelUpBtn.onClick.AddListener(OnClickLevelUp);
             TSingleton<EventSystem>.S.Register<EventID>(EventID.OnCoinFresh, UpdateGrayImg);
             m_BubbleBtn.onClick.AddListener(ShowBubble);
@@ -38,10 +36,9 @@ namespace SydaTia.Game
         }
         private void OnDisable()
         {
-            booth_UnlockBtn.onClick.RemoveListener(() => {
-                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoothUnlockPanel, null, this);
-            });
+            booth_UnlockBtn.onClick.RemoveListener(OnClickUnlock);
             booth_LevelUpBtn.onClick.RemoveListener(OnClickLevelUp);
+            m_BubbleBtn.onClick.RemoveListener(ShowBubble);
             TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnCoinFresh, UpdateGrayImg);
             TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.BoothSellerLvFresh, UpdateBoothSellerLv);
             TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnChangeSteet, OnChangeStreet);
@@ -153,6 +150,10 @@ namespace SydaTia.Game
                     m_GrayUnlockImg.gameObject.SetActive(false);
                 }
             }
+        }
+        void OnClickUnlock()
+        {
+            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.BoothUnlockPanel, null, this);
         }
         void OnClickLevelUp()
         {

@@ -84,9 +84,7 @@ namespace SydaTia.Game
         }
         private void OnEnable()
         {
-            m_FinishClickBtn.onClick.AddListener(() => {
-                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.ShipPanel, null, this);
-            });
+            m_FinishClickBtn.onClick.AddListener(OnClickFinish);
             m_ClickBtn.onClick.AddListener(OnClickShip);
             m_ClickBtn.gameObject.SetActive(false);
             TSingleton<EventSystem>.S.Register<EventID>(EventID.OnChangeSteet, OnChangeStreet);
@@ -94,9 +92,7 @@ namespace SydaTia.Game
         private void OnDisable()
         {
             isTimerDown = false;
-            m_FinishClickBtn.onClick.RemoveListener(() => {
-                TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.ShipPanel, null, this);
-            });
+            m_FinishClickBtn.onClick.RemoveListener(OnClickFinish);
             m_ClickBtn.onClick.RemoveListener(OnClickShip);
             m_ClickBtn.gameObject.SetActive(false);
             TSingleton<EventSystem>.S.UnRegister<EventID>(EventID.OnChangeSteet, OnChangeStreet);
@@ -269,6 +265,10 @@ namespace SydaTia.Game
         public BigInteger CheckShipIncomeValue()
         {
             return m_Booth.CheckFoodIncomeValue() * AllCount;
+        }
+        void OnClickFinish()
+        {
+            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.ShipPanel, null, this);
         }
         void OnClickShip()
         {

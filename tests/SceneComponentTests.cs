@@ -195,7 +195,24 @@ namespace Tests
             lion.Init(2);
             Assert.Equal(new Vector3(4, 14, 0), lion.transform.position);
             Assert.Equal(new Vector3(-1, 1, 1), lion.transform.localScale);
-            Assert.Equal(-15, lion.transform.Find("m_Canvas").GetComponent<Canvas>().sortingOrder);
+            Assert.Equal(-140, lion.transform.Find("m_Canvas").GetComponent<Canvas>().sortingOrder);
+        }
+
+        [Fact]
+        public void StallAndTruckDropTheirTapListenersWhenDisabled()
+        {
+            FieldInfo listeners = typeof(UnityEngine.Events.UnityEvent).GetField("m_Listeners", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (Type type in new[] { typeof(Seven_Booth), typeof(Shipper) })
+            {
+                GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(type == typeof(Shipper) ? "ShipObj" : type.Name));
+                go.SetActive(false);
+                go.SetActive(true);
+                go.SetActive(false);
+                foreach (Button button in go.GetComponentsInChildren<Button>(true))
+                {
+                    Assert.True(((System.Collections.IList)listeners.GetValue(button.onClick)).Count == 0, type.Name + "/" + button.name);
+                }
+            }
         }
 
         [Fact]
