@@ -163,11 +163,17 @@ namespace SydaTia.Game
 			if(m_AchievementData == null)
 			{
 				m_AchievementData = new AchievementData();
+				m_AchievementData.Init();
 			}
 			m_AchievementData.OndataLoadFinish();
+			if(m_DailyTaskData == null)
+			{
+				m_DailyTaskData = new DailyTaskData();
+				m_DailyTaskData.Init();
+			}
 			m_DailyTaskData.OndataLoadFinish();
-			// Only an empty string is replaced. A null value is left as it is.
-			if(m_LastOfflineTime == string.Empty)
+			// A missing or empty value counts as no recorded time.
+			if(string.IsNullOrEmpty(m_LastOfflineTime))
 			{
 				m_LastOfflineTime = "0";
 			}

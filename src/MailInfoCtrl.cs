@@ -10,7 +10,7 @@ namespace SydaTia.Game
     public class MailInfoCtrl : TSingleton<MailInfoCtrl>
     {
         /// <summary>
-        /// Set only when a letter first moves from DontKonw to Received.
+        /// Set only when a letter first moves from DontKonw to Received during this refresh.
         /// </summary>
         private bool m_IsHaveNewMail;
         public bool m_IsHaveNoReadMail;//刷新提示红点
@@ -22,6 +22,7 @@ namespace SydaTia.Game
         /// </summary>
         public void InitMailRefresh()
         {
+            m_IsHaveNewMail = false;
             for (int i = 0; i < TDEmailCollectTable.count;i++)
             {
                 RefreshMail(i);

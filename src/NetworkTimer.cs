@@ -39,6 +39,7 @@ namespace SydaTia.Game
             {
                 callback(null);
             }
+            www.Dispose();
         }
     }
 }

@@ -74,12 +74,13 @@ namespace SydaTia.Game
 
         
         /// <summary>
-        /// The cache and list are cleared first, so a Reload replaces them.
+        /// The cache, list and street grouping are cleared first, so a Reload replaces them.
         /// </summary>
         public static void Parse(byte[] fileData)
         {
             m_DataCache.Clear();
             m_DataList.Clear();
+            boothTypeDic = null;
 
             DataStreamReader dataR = new DataStreamReader(fileData);
 

@@ -76,6 +76,7 @@ namespace SydaTia.Game
         {
             m_DataCache.Clear();
             m_DataList.Clear();
+            m_BoothPeriodLevel = null;
 
             DataStreamReader dataR = new DataStreamReader(fileData);
 

@@ -17,10 +17,10 @@ namespace SydaTia.Game
         {
             if (!CheckNetWork())
             {
-                action?.Invoke(false);
                 // Fallback time 01:01:01 lies outside every window, so all checks return false
                 // offline.
                 m_dateTime = new DateTime(1970, 1, 1, 1, 1, 1);
+                action?.Invoke(false);
                 return;
             }
             System.Net.WebRequest wrt = null;
@@ -44,10 +44,14 @@ namespace SydaTia.Game
                     }
                 }
                 m_dateTime = Convert.ToDateTime(strDateTime);
-                action?.Invoke(true);
             }
             catch (Exception)
-            { }
+            {
+                // A failed request or a missing or unreadable Date header falls back as offline.
+                m_dateTime = new DateTime(1970, 1, 1, 1, 1, 1);
+                action?.Invoke(false);
+                return;
+            }
             finally
             {
                 // Runs after success or failure so request and response are always released.
@@ -55,6 +59,7 @@ namespace SydaTia.Game
                 if (wrp != null) wrp.Close();
                 if (webHeader != null) webHeader.Clear();
             }
+            action?.Invoke(true);
         }
         
         //检查网络

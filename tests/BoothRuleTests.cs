@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
+using System.Text;
+using Qarth;
 using SydaTia.Game;
 using UnityEngine;
 using Xunit;
@@ -44,6 +47,26 @@ namespace Tests
             booth.ExitBooth(customers[2]);
             Assert.True(booth.AddLineIndex(customers[5]));
             Assert.Equal(2, customers[5].BoothLineIndex);
+        }
+
+        /// <summary>
+        /// A table read again holds only the rows just read; here the second read of the upgrade
+        /// rows leaves out booth 1.
+        /// </summary>
+        [Fact]
+        public void ReadingATableAgainReplacesItsGroups()
+        {
+            byte[] booths = File.ReadAllBytes(TableMgr.TablePath("Booth"));
+            TDBoothTable.Parse(booths);
+            TDBoothTable.Reload(booths);
+            Assert.Equal(8, TDBoothTable.GetBoothTypeDic()[0].Count);
+
+            string[] upgrades = File.ReadAllLines(TableMgr.TablePath("BoothUpgrade"));
+            TDBoothUpgradeTable.Parse(Encoding.UTF8.GetBytes(string.Join("\n", upgrades)));
+            TDBoothUpgradeTable.Reload(Encoding.UTF8.GetBytes(string.Join("\n", upgrades.Where(l => l.Split('\t')[1] != "1"))));
+            Assert.Equal(1, TDBoothUpgradeTable.GetBoothPeriodLevelID(1, 30));
+            Assert.Equal(10, TDBoothUpgradeTable.GetBoothPeriodLevelID(2, 30));
+            TDBoothUpgradeTable.Reload(Encoding.UTF8.GetBytes(string.Join("\n", upgrades)));
         }
     }
 }

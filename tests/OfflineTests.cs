@@ -90,6 +90,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ASaveWithoutItsLastTimeCountsNoTimeAway()
+        {
+            GameRun run = Away(0, save =>
+            {
+                save.AsObject().Remove("m_LastOfflineTime");
+                save["m_DoubleTime"] = 3600;
+            });
+            Assert.DoesNotContain("OfflinePanel", run.Play("wait 1", "screen")[0]);
+            Assert.InRange((int)run.ReadSave()["m_DoubleTime"], 3590, 3600);
+        }
+
+        [Fact]
         public void WhatThePlayerDidIsThereAtTheNextStart()
         {
             GameRun run = Away(0, save => GameRun.SetCoin(save, 1, 1000));
@@ -108,6 +120,7 @@ namespace Tests
             {
                 save.AsObject().Remove("m_CookBookData");
                 save.AsObject().Remove("m_LionData");
+                save.AsObject().Remove("m_AchievementData");
                 save["m_CookBookedList"] = new JsonArray(1, 2, 3);
                 save["m_TotalCookBookAdd"] = "4";
                 JsonArray booths = save["m_Seven_BoothData"]["Seven_DataList"].AsArray();
@@ -138,6 +151,19 @@ namespace Tests
             Assert.Equal(7, loaded["m_MailList"].AsArray().Count);
             Assert.Equal(4, loaded["m_StreetIsUnlockList"].AsArray().Count);
             Assert.InRange((int)loaded["m_DoubleTime"], 3580, 3600);
+            Assert.Equal(9, loaded["m_AchievementData"]["m_AchievementLevel"].AsArray().Count);
+        }
+
+        [Fact]
+        public void AnOlderSaveWithoutDailyTasksGetsThemOnANewDay()
+        {
+            GameRun run = Away(0, save =>
+            {
+                save.AsObject().Remove("m_DailyTaskData");
+                save["DailyTask_Day"] = 1;
+            });
+            run.Play("wait 1");
+            Assert.Equal(6, run.ReadSave()["m_DailyTaskData"]["m_DailyTaskLevel"].AsArray().Count);
         }
     }
 }

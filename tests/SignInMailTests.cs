@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
+using Qarth;
 using SydaTia.Game;
 using Xunit;
 
@@ -161,6 +163,24 @@ namespace Tests
             Assert.Equal("Closed", GameRun.Text(screens[1], "Area4/KaiFang"));
         }
 
+        [Fact]
+        public void AFailedAskClosesTheWindowsTheLastAnswerOpened()
+        {
+            var server = new DateServer("11:00:00");
+            GameRun run = Run(server);
+            string panel;
+            using (GameRun.Session game = run.Start())
+            {
+                game.Send("wait 1");
+                Assert.Contains("m_SignBtn/redpoint", game.Screen("screen GamingPanel"));
+                server.Dispose();
+                game.Send("tap GamingPanel/m_SignBtn");
+                game.Send("wait 1");
+                panel = game.Screen("screen SigninPanel");
+            }
+            Assert.Contains("m_SignBtn10 [button, off]", panel);
+        }
+
         /// <summary>
         /// Both ends of each window count, checked against the last fetched time.
         /// </summary>
@@ -252,6 +272,35 @@ namespace Tests
             Assert.Contains("GamingPanel/m_MailBtn [button]", screen);
             Assert.DoesNotContain("redpoint", screen);
             Assert.DoesNotContain("BoothLockedPanel", screen);
+        }
+    }
+
+    [Collection("Engine")]
+    public class MailRefreshTests
+    {
+        [Fact]
+        public void ANewLetterIsAnnouncedOnce()
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_PATH", Directory.CreateTempSubdirectory("mailtest").FullName);
+            foreach (TDTableMetaData meta in new[] { TDLanguageTable.metaData, TDBoothTable.metaData, TDMyAchievementTable.metaData, TDDailyTaskTable.metaData,
+                TDMyGuideTable.metaData, TDStreetTable.metaData, TDEmailCollectTable.metaData })
+            {
+                meta.onParse(File.ReadAllBytes(TableMgr.TablePath(meta.tableName)));
+            }
+            new PlayerInfoMgr();
+            DataClassHandler<GameData>.data.m_Seven_BoothData.GetSeven_Cell_Data(1).SetLv(10);
+            GameMgr.S.AddCom<UIDataModule>();
+            int refreshes = 0;
+            Qarth.OnEvent count = (key, args) => refreshes++;
+            TSingleton<Qarth.EventSystem>.S.Register(EventID.OnMailRefresh, count);
+            MailInfoCtrl.S.InitMailRefresh();
+            MailInfoCtrl.S.InitMailRefresh();
+            TSingleton<Qarth.EventSystem>.S.UnRegister(EventID.OnMailRefresh, count);
+            SceneComponentTests.Run(2.1f);
+            UIMgr.S.FindPanel(UIID.BoothLockedPanel).CloseSelfPanel();
+            SceneComponentTests.Run(0.1f);
+            Assert.Equal(1, refreshes);
+            Assert.Null(UIMgr.S.FindPanel(UIID.BoothLockedPanel));
         }
     }
 }
