@@ -39,7 +39,7 @@ namespace SydaTia.Game
             {
                 m_CurrentPointCount = PlayerPrefs.GetInt(POINT_COUNT_KEY, MAX_POINT_COUNT);
                 //离线时间给补偿
-                m_CurrentPointCount = Mathf.Clamp(m_CurrentPointCount += DataClassHandler<GameData>.data.m_Offlinetime / 600, 0, MAX_POINT_COUNT);
+                m_CurrentPointCount = Mathf.Clamp(m_CurrentPointCount + DataClassHandler<GameData>.data.m_Offlinetime / 600, 0, MAX_POINT_COUNT);
             }
             
             //定时增加
@@ -119,12 +119,12 @@ namespace SydaTia.Game
                     {
                         isSpeedUpCD = false;
                     }, 3 * 60, 1);
-                    sumTime = Mathf.Min(sumTime += 5, 60);
+                    sumTime = Mathf.Min(sumTime + 5, 60);
                 }
             }
             else
             {
-                sumTime = Mathf.Min(sumTime += 5, 40);
+                sumTime = Mathf.Min(sumTime + 5, 40);
             }
             StartADTimeDown(sumTime);
             EndAdTweenerAct.Invoke(type);
@@ -135,7 +135,7 @@ namespace SydaTia.Game
             // startCountDown shows offers only while this count is above zero.
             m_CurrentPointCount--;
             // The interval never drops below 30. For example, 35 becomes 30 and 30 stays 30.
-            sumTime = Mathf.Max(sumTime -= 5, 30);
+            sumTime = Mathf.Max(sumTime - 5, 30);
             StartADTimeDown(sumTime);
             EndAdTweenerAct.Invoke(type);
             SavePointData();

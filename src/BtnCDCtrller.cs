@@ -32,8 +32,7 @@ namespace SydaTia.Game
             }
             // The remaining fraction drives the fill, so the mask shrinks as current rises toward
             // total.
-            float fold = (total - current) * 1.0f / total;
-            _imgMask.fillAmount = fold;
+            _imgMask.fillAmount = (total - current) * 1.0f / total;
 
             _txtCd.text = (total - current).ToString();
             _imgMask.gameObject.SetActive(true);

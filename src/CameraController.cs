@@ -78,8 +78,7 @@ namespace SydaTia.Game
             {
                 return null;
             }
-            var ret = Object.Instantiate(prefab).GetComponentInChildren<ProCamera2D>();
-            return ret;
+            return Object.Instantiate(prefab).GetComponentInChildren<ProCamera2D>();
         }
 
         /// <summary>

@@ -138,7 +138,7 @@ namespace SydaTia.Game
 			m_LiftLionCount = 0;
 			m_LiftDoubleIncomeCount = 0;
 
-			m_CurentStreet = ((int)StreetType.One).ToString();
+			m_CurentStreet = StreetType.One.ToString();
 			
 			SetDataDirty();
 		}
@@ -185,7 +185,7 @@ namespace SydaTia.Game
 			CheckIsNewday(); //检查今日数据刷新
 			if(String.IsNullOrEmpty(m_CurentStreet))
 			{
-				m_CurentStreet = ((int)StreetType.One).ToString();
+				m_CurentStreet = StreetType.One.ToString();
 			}
 			CheckOfflineTime();
 			CheckDoubleTime();//检查双倍收益存档
@@ -331,8 +331,7 @@ namespace SydaTia.Game
 				// write it.
 				DateTime lastOffLinetime = Convert.ToDateTime(lastoffLinetime);
 				TimeSpan ts = DateTime.Now - lastOffLinetime;
-				int newOfflineTime = (int)ts.TotalSeconds;
-				m_Offlinetime = newOfflineTime;
+				m_Offlinetime = (int)ts.TotalSeconds;
 			}
 			// Resets the current street's own timestamp as well. The elapsed seconds it returns
 			// are discarded here.
@@ -487,11 +486,11 @@ namespace SydaTia.Game
 		public void SetCurrentStreet(int type)
 		{
 			// The rest screen is never saved as the current street.
-			if(type == (int)StreetType.Rest) //如果是大家休息中的界面
+			if(type == StreetType.Rest) //如果是大家休息中的界面
 			{
 				return; //不设置也不存储
 			}
-			m_CurentStreet = ((int)type).ToString();
+			m_CurentStreet = type.ToString();
 			SetDataDirty();
 		}
 		#endregion

@@ -41,10 +41,8 @@ namespace SydaTia.Game
 
         private string[] GetGuideText(string guideKey)
         {
-            string str = TDLanguageTable.Get(guideKey);
             // Several tip lines can share one key. For example, "A;B" gives two lines.
-            string[] strings = str.Split(';');
-            return strings;
+            return TDLanguageTable.Get(guideKey).Split(';');
         }
 
         /// <summary>

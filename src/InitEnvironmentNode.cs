@@ -15,7 +15,6 @@ namespace SydaTia.Game
             // Seeded from the current ticks truncated to int, so the seed changes from launch to
             // launch.
             RandomHelper.seed = (int)DateTime.Now.Ticks;
-            var temp = AppConfig.S.dumpToFile;
             isFinish = true;
         }
     }

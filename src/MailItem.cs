@@ -55,7 +55,7 @@ namespace SydaTia.Game
             }
             m_MailType = DataClassHandler<GameData>.data.GetMailType(ItemID);
             // Red dot only for letters received but not yet opened.
-            m_RedPoint.gameObject.SetActive(m_MailType == MailType.Received);
+            m_RedPoint.SetActive(m_MailType == MailType.Received);
 
 
             // Shown by default and hidden only for locked letters.

@@ -112,10 +112,7 @@ namespace SydaTia.Game
         /// </summary>
         private string[] GetGuideText(string guideKey)
         {
-            string p = TDLanguageTable.Get(guideKey);
-            string[] a = p.Split(';');
-
-            return a;
+            return TDLanguageTable.Get(guideKey).Split(';');
         }
 
         /// <summary>

@@ -47,9 +47,8 @@ namespace SydaTia.Game
                 m_EarnOfflineTime = Math.Min(m_OfflineTime, 7200);
 
                 // Example: per-second value 100, 7200 s, rate 2 gives 100*7200/5/2 = 72000. Each
-                // division truncates. The rate is cast to long, so it must be at least 1; a zero
-                // divisor throws.
-                m_OfflineMoney = (TMonoSingleton<GameCtrl>.S.CheckToTalSecondValue() * (BigInteger)m_EarnOfflineTime / 5/ new BigInteger((long)DataClassHandler<GameData>.data.m_DoubleRate));
+                // division truncates. The rate must be at least 1; a zero divisor throws.
+                m_OfflineMoney = (TMonoSingleton<GameCtrl>.S.CheckToTalSecondValue() * (BigInteger)m_EarnOfflineTime / 5/ new BigInteger(DataClassHandler<GameData>.data.m_DoubleRate));
             }
             // The text shows the full time away, while the money uses only the capped time.
             UpdateMyUI();

@@ -282,7 +282,7 @@ namespace SydaTia.Game
         /// </summary>
         public override void CheckSecondValue_value()
         {
-            checkSecondValue = CommonData() / new BigInteger((long)(TDBoothIncreaseTable.GetData(m_data.BigLv).produceTime / 1000));
+            checkSecondValue = CommonData() / new BigInteger(TDBoothIncreaseTable.GetData(m_data.BigLv).produceTime / 1000);
         }
         /// <summary>
         /// Income per order is the shared value times the global double rate, truncated to a whole
@@ -290,7 +290,7 @@ namespace SydaTia.Game
         /// </summary>
         public override void CheckFoodIncomeValue_value()
         {
-            checkFoodIncomeValue = CommonData() * new BigInteger((long)DataClassHandler<GameData>.data.m_DoubleRate);
+            checkFoodIncomeValue = CommonData() * new BigInteger(DataClassHandler<GameData>.data.m_DoubleRate);
         }
 
         /// <summary>
@@ -301,8 +301,8 @@ namespace SydaTia.Game
         BigInteger CommonData()
         {
             return CheckPeriodLevelValue() *
-                    new BigInteger((long)TDEmployeeRateTable.GetData(m_data.SellerLv).profitRate) *
-                    new BigInteger((long)TDBoothIncreaseTable.GetData(booth_BigLv).revenueRate) *
+                    new BigInteger(TDEmployeeRateTable.GetData(m_data.SellerLv).profitRate) *
+                    new BigInteger(TDBoothIncreaseTable.GetData(booth_BigLv).revenueRate) *
                     new BigInteger(m_data.CookBookAdd) *
                     new BigInteger(DataClassHandler<GameData>.data.m_CookBookData.GetTypeCookBookBaseData(TMonoSingleton<GameCtrl>.S.StreetType).m_TotalCookBookAdd) / 100;
         }

@@ -113,12 +113,12 @@ namespace SydaTia.Game
             Target_Index = TDBoothTable.GetData(boo.booth_id).enterBoothId;
             m_FinishImg.gameObject.SetActive(false);
             m_IngImg.gameObject.SetActive(false);
-            m_Icon.sprite = TMonoSingleton<GameplayMgr>.S.m_SpriteRes.FindSprite("Atlas_BoothCellIocnSpritesData", string.Format("boothcellicon_{0}", (boo.booth_id)));
+            m_Icon.sprite = TMonoSingleton<GameplayMgr>.S.m_SpriteRes.FindSprite("Atlas_BoothCellIocnSpritesData", string.Format("boothcellicon_{0}", boo.booth_id));
             m_Icon.SetNativeSize();
             path = TMonoSingleton<GameCtrl>.S.PathPoints;
             m_FillImg.fillAmount = 0;
             // The order size is 20 or 30.
-            AllCount = RandomHelper.Range(2, 4) * (10);
+            AllCount = RandomHelper.Range(2, 4) * 10;
             NowCount = 0;
             // Seconds per item = produce time in seconds ÷ customers served, further divided by
             // the speed-up state. For example, 6000 ms with 3 customers at speed 1 gives 2 s per
@@ -236,7 +236,7 @@ namespace SydaTia.Game
             {
                 return;
             }
-            timer += UnityEngine.Time.deltaTime;
+            timer += Time.deltaTime;
             // fillAmount shows progress on the current item, from 0 to 1.
             m_FillImg.fillAmount = timer / produceTime;
             if (timer >= produceTime)
@@ -281,7 +281,7 @@ namespace SydaTia.Game
             obj.transform.SetParent(transform, false);
             obj.transform.localPosition = new Vector3(-15, 341, 0);
             obj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-            obj.GetComponent<ShipAddTips>().Init(TMonoSingleton<GameplayMgr>.S.m_SpriteRes, string.Format("boothcellicon_{0}", (m_Booth.booth_id)));
+            obj.GetComponent<ShipAddTips>().Init(TMonoSingleton<GameplayMgr>.S.m_SpriteRes, string.Format("boothcellicon_{0}", m_Booth.booth_id));
         }
     }
 }

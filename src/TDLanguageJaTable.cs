@@ -125,9 +125,9 @@ namespace SydaTia.Game
         /// </summary>
         public static TDLanguageJa GetData(string key)
         {
-            if (m_DataCache.ContainsKey((string)key))
+            if (m_DataCache.ContainsKey(key))
             {
-                return m_DataCache[(string)key];
+                return m_DataCache[key];
             }
             Log.w(String.Format("Can't find key {0} in TDLanguageJa", key));
             return null;

@@ -104,16 +104,12 @@ namespace SydaTia.Game
         // 获取当前时间的时间戳(10位时间戳)
         private long SetDateTime(DateTime dateTime)
         {
-            long time = GetDateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
-            return time;
+            return GetDateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
         }
 
         // 获取指定数值当前时间的时间戳(10位时间戳)
         private long GetTimeToday(int hour)
-        {
-
-            long time = GetDateTime(m_dateTime.Year, m_dateTime.Month, m_dateTime.Day, hour, 0, 0);
-            return time;
+        {            return GetDateTime(m_dateTime.Year, m_dateTime.Month, m_dateTime.Day, hour, 0, 0);
         }
 
         // 当天的10-12时
@@ -160,8 +156,8 @@ namespace SydaTia.Game
         public bool CanSignIn()
         {
             // Each window counts only while its own earned flag is still false.
-            bool result1 = CheckIs10_12() && !DataClassHandler<GameData>.data.m_IsEarn10 ? true : false;
-            bool result2 = CheckIs18_20() && !DataClassHandler<GameData>.data.m_IsEarn18 ? true : false;
+            bool result1 = CheckIs10_12() && !DataClassHandler<GameData>.data.m_IsEarn10;
+            bool result2 = CheckIs18_20() && !DataClassHandler<GameData>.data.m_IsEarn18;
 
             if (result1)
             {

@@ -166,7 +166,6 @@ namespace Qarth
     public class AppConfig : TSingleton<AppConfig>
     {
         public bool isGuideActive = true;
-        public bool dumpToFile = false;
 
         public void InitAppConfig()
         {
