@@ -18,7 +18,7 @@ namespace SydaTia.Game
         {
             if (AdsMgr.S.GetAdInterface(InterName).isAdReady)
             {
-                AdDisplayer.Builder().SetPlacementID("MainInter").SetOnAdShowResultCallback(null).Show(Label);
+                AdDisplayer.Builder().SetPlacementID(Define.AD_MAIN_INTER).SetOnAdShowResultCallback(null).Show(Label);
             }
         }
         /// <summary>
@@ -31,7 +31,7 @@ namespace SydaTia.Game
             {
                 m_SucessCall += m_SucessADCallBack;
                 m_DefaultCall += m_DefaultDCallBack;
-                AdDisplayer.Builder().SetPlacementID("MainReward").SetOnAdShowResultCallback(OnShowBounsCallBack).Show(showlabel);
+                AdDisplayer.Builder().SetPlacementID(Define.AD_MAIN_REWARD).SetOnAdShowResultCallback(OnShowBounsCallBack).Show(showlabel);
                 DataClassHandler<GameData>.data.AddLiftADCount();
             }
         }

@@ -47,20 +47,20 @@ namespace SydaTia.Game
         /// </summary>
         public void InitCoinData()
         {
-            if (!GetAllTypeCoinlData().ContainsKey(1))
+            if (!GetAllTypeCoinlData().ContainsKey(Define.CURRENCY_SEVEN_GOLD))
             {
                 var m_CoinBaseData = new CoinBaseData();
                 m_CoinBaseData.SetDirtyRecorder(m_Recorder);
-                m_CoinBaseData.id = 1;
+                m_CoinBaseData.id = Define.CURRENCY_SEVEN_GOLD;
                 m_CoinBaseData.Count = "0";
                 GetAllTypeCoinlData().Add(m_CoinBaseData.id, m_CoinBaseData);
                 AllTypeCoinDataList.Add(m_CoinBaseData);
             }
-            if (!GetAllTypeCoinlData().ContainsKey(2))
+            if (!GetAllTypeCoinlData().ContainsKey(Define.CURRENCY_DIAMOND))
             {
                 var m_CoinBaseData = new CoinBaseData();
                 m_CoinBaseData.SetDirtyRecorder(m_Recorder);
-                m_CoinBaseData.id = 2;
+                m_CoinBaseData.id = Define.CURRENCY_DIAMOND;
                 m_CoinBaseData.Count = "0";
                 GetAllTypeCoinlData().Add(m_CoinBaseData.id, m_CoinBaseData);
                 AllTypeCoinDataList.Add(m_CoinBaseData);

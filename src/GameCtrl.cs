@@ -402,19 +402,19 @@ namespace SydaTia.Game
             {
                 // Streets outside 0..3 keep the previous StreetGold.
                 case 0:
-                    StreetGold = 1;
+                    StreetGold = Define.CURRENCY_SEVEN_GOLD;
                     break;
                 case 1:
-                    StreetGold = 3;
+                    StreetGold = Define.CURRENCY_EAST_GOLD;
                     break;
                 case 2:
-                    StreetGold = 4;
+                    StreetGold = Define.CURRENCY_LONG_GOLD;
                     break;
                 case 3:
-                    StreetGold = 5;
+                    StreetGold = Define.CURRENCY_SKY_GOLD;
                     break;
             }
-            StreetDaimond = 2;
+            StreetDaimond = Define.CURRENCY_DIAMOND;
         }
         /// <summary>创建狮子</summary>
         public void CreatLion()
@@ -459,7 +459,7 @@ namespace SydaTia.Game
             }
             else
             {
-                DataClassHandler<GameData>.data.m_LionData.GetTypeLionBaseData(StreetType).SetMakeFoodSpeedUpState(1);
+                DataClassHandler<GameData>.data.m_LionData.GetTypeLionBaseData(StreetType).SetMakeFoodSpeedUpState((int)MakeFoodSpeedUpState.Nomarl);
                 m_SpeedUpState = MakeFoodSpeedUpState.Nomarl;
             }
         }

@@ -656,8 +656,7 @@ namespace SydaTia.Game
 				{
 					LionBaseData cookBook = new LionBaseData();
 					cookBook.id = i;
-					// 0 means speed-up, 1 means normal, 2 means slowdown.
-					cookBook.m_MakeFoodSpeedUpState = 1; //如果设为0就增益，1就正常，2就减益
+					cookBook.m_MakeFoodSpeedUpState = (int)MakeFoodSpeedUpState.Nomarl; //如果设为0就增益，1就正常，2就减益
 					cookBook.m_LionTime = 0;
 					cookBook.SetDirtyRecorder(m_Recorder);
 
@@ -684,7 +683,7 @@ namespace SydaTia.Game
 			LionBaseData lionBaseData = new LionBaseData();
 			lionBaseData.SetDirtyRecorder(m_Recorder);
 			lionBaseData.id = id;
-			lionBaseData.m_MakeFoodSpeedUpState = 1; //如果设为0就增益，1就正常，2就减益
+			lionBaseData.m_MakeFoodSpeedUpState = (int)MakeFoodSpeedUpState.Nomarl; //如果设为0就增益，1就正常，2就减益
 			lionBaseData.m_LionTime = 0;
 			GetAllTypeLionData().Add(id, lionBaseData);
 			AllTypeLionDataList.Add(lionBaseData);

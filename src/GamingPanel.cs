@@ -576,9 +576,7 @@ namespace SydaTia.Game
 				return;
 			}
 
-			// State 2 in the saved lion data is paired with SpeedUp here, and state 1 with Nomarl
-			// when the countdown ends.
-			DataClassHandler<GameData>.data.m_LionData.GetTypeLionBaseData(GameCtrl.S.StreetType).SetMakeFoodSpeedUpState(2);
+			DataClassHandler<GameData>.data.m_LionData.GetTypeLionBaseData(GameCtrl.S.StreetType).SetMakeFoodSpeedUpState((int)MakeFoodSpeedUpState.SpeedUp);
 			GameCtrl.S.m_SpeedUpState = MakeFoodSpeedUpState.SpeedUp;
 			// The button slide-in and the lion object are only created when the button is hidden,
 			// so a second start while it is running does not create a second lion.
@@ -602,7 +600,7 @@ namespace SydaTia.Game
 				if (m_LionTime <= 0)
 				{
 					m_LionTime = 0;
-					DataClassHandler<GameData>.data.m_LionData.GetTypeLionBaseData(GameCtrl.S.StreetType).SetMakeFoodSpeedUpState(1);
+					DataClassHandler<GameData>.data.m_LionData.GetTypeLionBaseData(GameCtrl.S.StreetType).SetMakeFoodSpeedUpState((int)MakeFoodSpeedUpState.Nomarl);
 					GameCtrl.S.m_SpeedUpState = MakeFoodSpeedUpState.Nomarl;
 					//关闭按钮
 					EndBtnTweener(AdTweener.LionTimeDown);

@@ -40,14 +40,14 @@ namespace SydaTia.Game
                             );
                     break;
                 // guideType 1 freezes the camera and highlights targetBtn. guideType 2 keeps the
-                // camera live and passes an extra 1 to the panel.
+                // camera live and passes GuideMethod.NoBlack to the panel.
                 case 1:
                     TSingleton<CameraController>.S.ActiveCamera(false);
 
                     TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.MyGuidePanel, null, id,targetBtn);
                     break;
                 case 2:
-                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.MyGuidePanel, null, id, targetBtn,1);
+                    TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.MyGuidePanel, null, id, targetBtn, GuideMethod.NoBlack);
                     break;
                 default:
                     break;
