@@ -81,15 +81,15 @@ namespace SydaTia.Game
 
         private bool CheckIsAchievementFinish(AchievementType atype)
         {
-            TDMyAchievement m_AchievementData = TDMyAchievementTable.GetData((int)atype + 1);
+            TDMyAchievement tdAchievement = TDMyAchievementTable.GetData((int)atype + 1);
             //完全达标
-            if (m_AchievementData.requirement.Split('|').Length < GetAchievementlevel(atype))
+            if (tdAchievement.requirement.Split('|').Length < GetAchievementlevel(atype))
             {
                 return false;
             }
             else
             {
-                int aimtime = int.Parse(m_AchievementData.requirement.Split('|')[GetAchievementlevel(atype) - 1]);
+                int aimtime = int.Parse(tdAchievement.requirement.Split('|')[GetAchievementlevel(atype) - 1]);
                 if (GetAchievementTimes(atype) >= aimtime)
                 {
                     // Reports the achievement and its level to analytics each time the threshold

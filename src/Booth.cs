@@ -195,12 +195,12 @@ namespace SydaTia.Game
         /// </summary>
         public bool AddLineIndex(Customer cus)
         {
-            int m_count = LineCustomerPosDic.Count;
-            if (m_count >= 5)
+            int count = LineCustomerPosDic.Count;
+            if (count >= 5)
             {
                 return false;
             }
-            for (int i = 0; i < m_count + 1; i++)
+            for (int i = 0; i < count + 1; i++)
             {
                 if (!LineCustomerPosDic.ContainsKey(i))
                 {
@@ -250,7 +250,7 @@ namespace SydaTia.Game
                 return;
             }
             m_BubbleImg.gameObject.SetActive(true);
-            m_BubbleText.text = TDTalkTable.GetBoothTalkDicID(booth_id);
+            m_BubbleText.text = TDTalkTable.GetRandomBoothTalk(booth_id);
             m_BubbleImg.rectTransform.DOScale(1f, 0.2f);
             // The bubble shrinks and hides after 3 seconds of scaled time.
             TMonoSingleton<Timer>.S.MyPost2Scale((a) =>

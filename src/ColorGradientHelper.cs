@@ -25,14 +25,14 @@ namespace SydaTia.Game
             }
             float currentIntecal = segment * index;
             float currentSturation = (precent - currentIntecal) / segment;
-            Color nnColor = colors[index];
-            Color nUnColor = colors[index + 1];
-            float field = 1 - currentSturation;
+            Color fromColor = colors[index];
+            Color toColor = colors[index + 1];
+            float fromWeight = 1 - currentSturation;
 
-            float r = nnColor.r * field + nUnColor.r * currentSturation;
-            float g = nnColor.g * field + nUnColor.g * currentSturation;
-            float b = nnColor.b * field + nUnColor.b * currentSturation;
-            float a = nnColor.a * field + nUnColor.a * currentSturation;
+            float r = fromColor.r * fromWeight + toColor.r * currentSturation;
+            float g = fromColor.g * fromWeight + toColor.g * currentSturation;
+            float b = fromColor.b * fromWeight + toColor.b * currentSturation;
+            float a = fromColor.a * fromWeight + toColor.a * currentSturation;
 
             return new Color(r, g, b, a);
         }

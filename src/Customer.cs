@@ -96,8 +96,8 @@ namespace SydaTia.Game
             }
             for (int i = 0; i < boothlistid.Count; i++)
             {
-                // Every id must be a key of Seven_LockedBoothDic, or the indexer throws.
-                m_EnterBoothList.Add(TMonoSingleton<GameCtrl>.S.Seven_LockedBoothDic[boothlistid[i]]);
+                // Every id must be a key of Seven_UnlockedBoothDic, or the indexer throws.
+                m_EnterBoothList.Add(TMonoSingleton<GameCtrl>.S.Seven_UnlockedBoothDic[boothlistid[i]]);
             }
 
             if (m_EnterBoothList.Count > 0)

@@ -20,7 +20,7 @@ namespace SydaTia.Game
         List<Transform> path = new List<Transform>();
         private int Start_Index;
         private int Target_Index;
-        private float movespeed = 5f;
+        private float moveDuration = 5f;
         private Tweener m_MoveTweener;
 
         public void InitCustomer()
@@ -40,9 +40,8 @@ namespace SydaTia.Game
             // Face the next point: scale x of 1 looks right, -1 mirrors the skeleton to look left.
             float dir = path[Start_Index].position.x - this.transform.position.x > 0 ? 1 : -1;
             this.transform.localScale = new Vector3(dir, 1, 1);
-            // movespeed is used as the tween duration, so every leg takes 5 seconds whatever its
-            // length.
-            m_MoveTweener = transform.DOMove(path[Start_Index].position, movespeed).OnComplete(() =>
+            // Every leg takes 5 seconds whatever its length.
+            m_MoveTweener = transform.DOMove(path[Start_Index].position, moveDuration).OnComplete(() =>
             {
                 // Target_Index is inclusive: the point equal to it is walked to before EndState
                 // runs.
@@ -67,7 +66,7 @@ namespace SydaTia.Game
             }
             else 
             {
-                this.transform.DOLocalMove(new Vector3(-912, 1171, 0), movespeed).OnComplete(() => {
+                this.transform.DOLocalMove(new Vector3(-912, 1171, 0), moveDuration).OnComplete(() => {
                     FillObj.gameObject.SetActive(true);
                     PlayAni(0, "idle", true);
                     TMonoSingleton<GameCtrl>.S.CameraMoveToBooth(1, () =>

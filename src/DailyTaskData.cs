@@ -83,15 +83,15 @@ namespace SydaTia.Game
 
         private bool CheckIsDailTaskFinish(DailyTaskType atype)
         {
-            TDDailyTask m_DailyTaskData = TDDailyTaskTable.GetData((int)atype + 1);
+            TDDailyTask tdDailyTask = TDDailyTaskTable.GetData((int)atype + 1);
             //完全达标
-            if (m_DailyTaskData.requirement.Split('|').Length < GetDailyTasklevel(atype))
+            if (tdDailyTask.requirement.Split('|').Length < GetDailyTasklevel(atype))
             {
                 return false;
             }
             else
             {
-                int aimtime = int.Parse(m_DailyTaskData.requirement.Split('|')[GetDailyTasklevel(atype) - 1]);
+                int aimtime = int.Parse(tdDailyTask.requirement.Split('|')[GetDailyTasklevel(atype) - 1]);
                 if (GetDailyTaskTimes(atype) >= aimtime)
                 {
                     TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("DailyTask", string.Format("{0};{1}", atype, GetDailyTasklevel(atype)));

@@ -89,7 +89,7 @@ namespace SydaTia.Game
                 return;
             }
             // Must run first: IsMax, CanGetEarn and NeedCountNow set here drive everything below.
-            CheckIsAchievementFinish();
+            CheckIsDailyTaskFinish();
             m_IconImg.sprite   = GameExtensions.FindSprite(TMonoSingleton<GameplayMgr>.S.m_SpriteRes, "Atlas_AchievementPanelSpritesData", m_TDDailyTask.iconSprite);
             m_IconImg.SetNativeSize();
 
@@ -150,7 +150,7 @@ namespace SydaTia.Game
         /// <summary>
         /// With three stages, level 4 means all are claimed; otherwise the target is entry level-1.
         /// </summary>
-        private void CheckIsAchievementFinish()
+        private void CheckIsDailyTaskFinish()
         {
             //检查能否领取
             //判断该成就是否已经全部完成

@@ -20,7 +20,7 @@ namespace SydaTia.Game
         private Text m_TitleLan;
 
         private int StreetId = 1;
-        List<DailyTaskItem> AchItemList = new List<DailyTaskItem>();
+        List<DailyTaskItem> TaskItemList = new List<DailyTaskItem>();
         protected override void OnUIInit()
         {
             base.OnUIInit();
@@ -34,11 +34,11 @@ namespace SydaTia.Game
                 StreetId = (int)args[0];
             }
             // The rows of an earlier open go first.
-            foreach (DailyTaskItem item in AchItemList)
+            foreach (DailyTaskItem item in TaskItemList)
             {
                 Destroy(item.gameObject);
             }
-            AchItemList.Clear();
+            TaskItemList.Clear();
             //创建Item
             for (int i = 0; i < TDDailyTaskTable.count; i++)
             {
@@ -47,21 +47,21 @@ namespace SydaTia.Game
                 var cell = copy.GetComponent<DailyTaskItem>();
 
                 cell.OnCellRenderRefresh(i, StreetId);
-                AchItemList.Add(cell);
+                TaskItemList.Add(cell);
             }
             //按完成状态排序
-            for (int i = 0; i < AchItemList.Count; i++)
+            for (int i = 0; i < TaskItemList.Count; i++)
             {
                 // Taken before moving this item; the last index goes to finished items.
                 int ChildCount = m_ItemParent.childCount;
-                if (AchItemList[i].CanGetEarn)
+                if (TaskItemList[i].CanGetEarn)
                 {
                     // Claimable items go to index 0, so the last one handled ends up first.
-                    AchItemList[i].transform.SetSiblingIndex(0);
+                    TaskItemList[i].transform.SetSiblingIndex(0);
                 }
-                if (AchItemList[i].IsMax)
+                if (TaskItemList[i].IsMax)
                 {
-                    AchItemList[i].transform.SetSiblingIndex(ChildCount-1);
+                    TaskItemList[i].transform.SetSiblingIndex(ChildCount-1);
                 }
             }
         }

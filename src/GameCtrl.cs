@@ -37,7 +37,7 @@ namespace SydaTia.Game
         public List<Transform> PathPoints;
         public Transform CustomerObjParent;
         public List<Seven_Booth> Seven_BoothList;
-        public Dictionary<int, Seven_Booth> Seven_LockedBoothDic;
+        public Dictionary<int, Seven_Booth> Seven_UnlockedBoothDic;
         private List<Booth> CanBigLevelUpList;
         private Transform LionTrans;
         public Transform m_ShipTrans;
@@ -48,9 +48,9 @@ namespace SydaTia.Game
         public int StreetDaimond;
         private List<int> result = new List<int>();
         private List<int> id = new List<int>();
-        private List<Booth> lockedBooth = new List<Booth>();
+        private List<Booth> unlockedBooth = new List<Booth>();
 
-        private float LastCreatTipsTime = 0f;
+        private float LastCreateCustomerTime = 0f;
         private int m_CreatEnterBoothCount;
         private float m_CreateCustomerInterval;
         public bool IsCanUpdate = false;
@@ -109,7 +109,7 @@ namespace SydaTia.Game
             m_CreateCustomerInterval = 0f;
             // Resetting the spawn clock here means no customer is spawned the moment updates
             // resume.
-            LastCreatTipsTime = Time.time;
+            LastCreateCustomerTime = Time.time;
 
             //关闭看广告倒计时
             TMonoSingleton<AdRewardMgr>.S.StopADTimeDown();
@@ -172,7 +172,7 @@ namespace SydaTia.Game
         {
             // The ship comes only once a booth is unlocked and guide 5 is finished, 10 seconds
             // after the call.
-            if (Seven_LockedBoothDic.Count > 0 && TMonoSingleton<MyGuideMgr>.S.CheckMyGuideIsFinish(5))
+            if (Seven_UnlockedBoothDic.Count > 0 && TMonoSingleton<MyGuideMgr>.S.CheckMyGuideIsFinish(5))
             {
                 TMonoSingleton<Timer>.S.MyPost2Scale(a =>
                 {
@@ -249,13 +249,13 @@ namespace SydaTia.Game
             {
                 Seven_BoothList.Clear();
             }
-            if (Seven_LockedBoothDic == null)
+            if (Seven_UnlockedBoothDic == null)
             {
-                Seven_LockedBoothDic = new Dictionary<int, Seven_Booth>();
+                Seven_UnlockedBoothDic = new Dictionary<int, Seven_Booth>();
             }
             else
             {
-                Seven_LockedBoothDic.Clear();
+                Seven_UnlockedBoothDic.Clear();
             }
             Transform trans = m_TrsCurStreet.GetChild(1);
             for (int i = 0; i < trans.childCount; i++)
@@ -266,23 +266,23 @@ namespace SydaTia.Game
                 // key is the local 1-based index.
                 boo.InitBooth(i + 1 + StreetType * 8);
                 if (boo.booth_IsUnLock)
-                { Seven_LockedBoothDic.Add(i + 1, boo); }
+                { Seven_UnlockedBoothDic.Add(i + 1, boo); }
             }
         }
-        public void AddLockedBoothCount(Seven_Booth boo)
+        public void AddUnlockedBooth(Seven_Booth boo)
         {
             // Converts the global id back to the local key used in CreateSeven_Booth.
-            if (!Seven_LockedBoothDic.ContainsKey(boo.booth_id - StreetType * 8))
+            if (!Seven_UnlockedBoothDic.ContainsKey(boo.booth_id - StreetType * 8))
             {
-                Seven_LockedBoothDic.Add(boo.booth_id - StreetType * 8, boo);
+                Seven_UnlockedBoothDic.Add(boo.booth_id - StreetType * 8, boo);
             }
         }
 
         private float CheckCreateCustomerInterval()
         {
-            if (Seven_BoothList.Count <= 0 || Seven_LockedBoothDic.Count <= 0)
+            if (Seven_BoothList.Count <= 0 || Seven_UnlockedBoothDic.Count <= 0)
             {
-                Log.e("Seven_BoothList.Count <= 0 || Seven_LockedBoothDic.Count <= 0");
+                Log.e("Seven_BoothList.Count <= 0 || Seven_UnlockedBoothDic.Count <= 0");
                 // Returning a huge interval keeps Update from spawning while nothing is unlocked.
                 return 99999;
 
@@ -296,7 +296,7 @@ namespace SydaTia.Game
                 }
             }
             //生成潜在客户倍率
-            m_CreatEnterBoothCount = (int)Mathf.Ceil(Seven_LockedBoothDic.Count * 1f / 1.5f);
+            m_CreatEnterBoothCount = (int)Mathf.Ceil(Seven_UnlockedBoothDic.Count * 1f / 1.5f);
             // Interval in seconds, capped at 3: with 3 booths and a total rate of 1200, 800*3/1200
             // = 2 seconds. A zero total rate divides to infinity and the cap gives 3.
             m_CreateCustomerInterval = Mathf.Min(((800 * m_CreatEnterBoothCount) / consumerate), 3000) / 1000f;
@@ -321,13 +321,13 @@ namespace SydaTia.Game
 
             if (result.Count > 0) { result.Clear(); }
             if (id.Count > 0) { id.Clear(); }
-            foreach (var item in Seven_LockedBoothDic.Keys)
+            foreach (var item in Seven_UnlockedBoothDic.Keys)
             {
                 id.Add(item);
             }
             // Draws m_CreatEnterBoothCount distinct keys at random; result is sorted so the
             // customer visits them in path order.
-            while (id.Count > Seven_LockedBoothDic.Count - m_CreatEnterBoothCount)
+            while (id.Count > Seven_UnlockedBoothDic.Count - m_CreatEnterBoothCount)
             {
                 int a = RandomHelper.Range(0, id.Count);
                 result.Add(id[a]);
@@ -336,24 +336,24 @@ namespace SydaTia.Game
             result.Sort();
             return result;
         }
-        private Booth CheckOneLockedBooth()
+        private Booth CheckOneUnlockedBooth()
         {
-            if (lockedBooth == null)
+            if (unlockedBooth == null)
             {
-                lockedBooth = new List<Booth>();
+                unlockedBooth = new List<Booth>();
             }
             else
             {
-                lockedBooth.Clear();
+                unlockedBooth.Clear();
             }
-            foreach (var item in Seven_LockedBoothDic.Values)
+            foreach (var item in Seven_UnlockedBoothDic.Values)
             {
-                lockedBooth.Add(item);
+                unlockedBooth.Add(item);
             }
             // With nothing unlocked it falls back to the first booth, which needs at least one
             // booth on the street.
-            if (lockedBooth.Count <= 0) { return Seven_BoothList[0]; }
-            return lockedBooth[RandomHelper.Range(0, lockedBooth.Count)];
+            if (unlockedBooth.Count <= 0) { return Seven_BoothList[0]; }
+            return unlockedBooth[RandomHelper.Range(0, unlockedBooth.Count)];
         }
         /// <summary>搜索当前解锁的摊位可以增加层级的Booth</summary>
         public Booth CheckCanBigLevelUpBooth()
@@ -367,7 +367,7 @@ namespace SydaTia.Game
             {
                 CanBigLevelUpList.Clear();
             }
-            foreach (var item in Seven_LockedBoothDic.Values)
+            foreach (var item in Seven_UnlockedBoothDic.Values)
             {
                 // Big level 7 and above is treated as maxed and never offered.
                 if (item.booth_BigLv <= 6)
@@ -390,9 +390,9 @@ namespace SydaTia.Game
             if (IsCanUpdate == false)
                 return;
             // Spawning waits until guide 3, the tutorial customer's step, is finished.
-            if (Seven_LockedBoothDic.Count > 0 && Time.time - LastCreatTipsTime > CheckCreateCustomerInterval() && TMonoSingleton<MyGuideMgr>.S.CheckMyGuideIsFinish(3))
+            if (Seven_UnlockedBoothDic.Count > 0 && Time.time - LastCreateCustomerTime > CheckCreateCustomerInterval() && TMonoSingleton<MyGuideMgr>.S.CheckMyGuideIsFinish(3))
             {
-                LastCreatTipsTime = Time.time;
+                LastCreateCustomerTime = Time.time;
                 CreateCustomer();
             }
         }
@@ -421,7 +421,7 @@ namespace SydaTia.Game
         {
             LionTrans = UnityExtensions.LoadRes("LionObj").transform;
             LionTrans.SetParent(Bg_Root, false);
-            var Booth = CheckOneLockedBooth();
+            var Booth = CheckOneUnlockedBooth();
             //这个逻辑奇怪，但是1 3 5 是正渲染，2464默认反方向位置，所以只能这么修改
             LionTrans.position = PathPoints[TDBoothTable.GetData(Booth.booth_id).enterBoothId + 1].position + new Vector3(Booth.booth_id % 2 == 0 ? -1 : 1, -0.5f);
             LionTrans.localScale = new Vector3(Booth.booth_id % 2 == 0 ? 1 : -1, 1, 1);
@@ -445,7 +445,7 @@ namespace SydaTia.Game
             m_ShipTrans.SetParent(Bg_Root, false);
             m_ShipTrans.localPosition = new Vector3(29f, -2228f, 0f);
             m_ShipTrans.localScale = Vector3.one;
-            m_ShipTrans.GetComponent<Shipper>().Init(CheckOneLockedBooth());
+            m_ShipTrans.GetComponent<Shipper>().Init(CheckOneUnlockedBooth());
         }
 
         private void CheckLionTime()
@@ -468,11 +468,11 @@ namespace SydaTia.Game
         {
             // Converts a global booth id to its local 0..7 slot; the clamp keeps out-of-range ids
             // within CameraBoothY.
-            var stricttype = Mathf.Clamp(boothid - 1 - StreetType * 8, 0, 7);
+            var boothSlot = Mathf.Clamp(boothid - 1 - StreetType * 8, 0, 7);
             // The camera controller is switched off during the 0.5 second move and back on before
             // the callback.
             TSingleton<CameraController>.S.ActiveCamera(false);
-            m_SenceCamera.GetComponent<ProCamera2DPanAndZoom>().GetCameraTarget.DOLocalMove(new Vector3(boothid % 2 == 0 ? 0.25f : -0.35f, CameraBoothY[stricttype], 0), 0.5f).OnComplete(() =>
+            m_SenceCamera.GetComponent<ProCamera2DPanAndZoom>().GetCameraTarget.DOLocalMove(new Vector3(boothid % 2 == 0 ? 0.25f : -0.35f, CameraBoothY[boothSlot], 0), 0.5f).OnComplete(() =>
               {
                   TSingleton<CameraController>.S.ActiveCamera(true);
                   Act?.Invoke();

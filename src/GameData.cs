@@ -654,14 +654,14 @@ namespace SydaTia.Game
 			{
 				if(!GetAllTypeLionData().ContainsKey(i))
 				{
-					LionBaseData cookBook = new LionBaseData();
-					cookBook.id = i;
-					cookBook.m_MakeFoodSpeedUpState = (int)MakeFoodSpeedUpState.Nomarl; //如果设为0就增益，1就正常，2就减益
-					cookBook.m_LionTime = 0;
-					cookBook.SetDirtyRecorder(m_Recorder);
+					LionBaseData lionBaseData = new LionBaseData();
+					lionBaseData.id = i;
+					lionBaseData.m_MakeFoodSpeedUpState = (int)MakeFoodSpeedUpState.Nomarl; //如果设为0就增益，1就正常，2就减益
+					lionBaseData.m_LionTime = 0;
+					lionBaseData.SetDirtyRecorder(m_Recorder);
 
-					GetAllTypeLionData().Add(cookBook.id, cookBook);
-					AllTypeLionDataList.Add(cookBook);
+					GetAllTypeLionData().Add(lionBaseData.id, lionBaseData);
+					AllTypeLionDataList.Add(lionBaseData);
 				}
 			}
 			SetDataDirty();

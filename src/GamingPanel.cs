@@ -553,7 +553,7 @@ namespace SydaTia.Game
 		private void InitSellerLowest()
 		{
 			SellerLowest = 20;
-			foreach (Seven_Booth seven_booth in GameCtrl.S.Seven_LockedBoothDic.Values)
+			foreach (Seven_Booth seven_booth in GameCtrl.S.Seven_UnlockedBoothDic.Values)
 			{
 				if (seven_booth.booth_SellerLv < 10)
 				{

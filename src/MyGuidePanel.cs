@@ -30,7 +30,7 @@ namespace SydaTia.Game
         Text m_GuideTipsText;
         [SerializeField]
         RectTransform m_GuideTargetRect;
-        GuideMethod m_GuestMethod;
+        GuideMethod m_GuideMethod;
         int m_GuidestepId = -1;
         TDMyGuide m_TD;
         protected override void OnUIInit()
@@ -61,7 +61,7 @@ namespace SydaTia.Game
             if (args.Length > 2)
             {
                 // Without a third argument, the method keeps whatever value the field held before.
-                m_GuestMethod = (GuideMethod)args[2];
+                m_GuideMethod = (GuideMethod)args[2];
             }
 
             // LoadGuide reads m_TargetBtn, so with fewer than two args the serialized button is
@@ -69,7 +69,7 @@ namespace SydaTia.Game
             LoadGuide();
 
             // NoBlack returns before the camera lock, so camera touch is left as it was.
-            if (m_GuestMethod == GuideMethod.NoBlack)
+            if (m_GuideMethod == GuideMethod.NoBlack)
             {
                 m_CircleShaderControl.gameObject.SetActive(false);
                 return;
@@ -84,7 +84,7 @@ namespace SydaTia.Game
         }
         protected override void OnClose()
         {
-            if (m_GuestMethod == GuideMethod.Block)
+            if (m_GuideMethod == GuideMethod.Block)
             {
                 m_CircleShaderControl.EndGuide();
 
@@ -103,10 +103,10 @@ namespace SydaTia.Game
         {
             // lightSize is "width-height" in whole numbers; for example, "200-150" sizes the
             // highlight to 200 by 150. Other text makes int.Parse throw.
-            string[] m_scale= TDMyGuideTable.GetData(m_GuidestepId).lightSize.Split('-');
-            m_GuideTargetRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, int.Parse(m_scale[0]));
-            m_GuideTargetRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, int.Parse(m_scale[1]));
-            if (m_GuestMethod == GuideMethod.Block)
+            string[] size= TDMyGuideTable.GetData(m_GuidestepId).lightSize.Split('-');
+            m_GuideTargetRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, int.Parse(size[0]));
+            m_GuideTargetRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, int.Parse(size[1]));
+            if (m_GuideMethod == GuideMethod.Block)
             {
 
                 // Step 12 hides the hand and the bubble, puts the highlight on the button, and

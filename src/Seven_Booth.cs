@@ -185,7 +185,7 @@ namespace SydaTia.Game
                 booth_LevelChildList[0].gameObject.SetActive(true);
                 booth_Seller.gameObject.SetActive(true);
                 booth_LevelUpBtn.gameObject.SetActive(true);
-                TMonoSingleton<GameCtrl>.S.AddLockedBoothCount(this);
+                TMonoSingleton<GameCtrl>.S.AddUnlockedBooth(this);
                 // Unlocking stall 3 requests a store review, and unlocking stall 9 starts the
                 // truck spawning.
                 if(booth_id == 3)

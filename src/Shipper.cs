@@ -73,7 +73,7 @@ namespace SydaTia.Game
         private Vector3 endpos;
         private Booth m_Booth;
 
-        private float movespeed = 3f;
+        private float moveDuration = 3f;
         private Tweener m_MoveTweener;
         private int AllCount;
         private int NowCount;
@@ -150,7 +150,7 @@ namespace SydaTia.Game
             // Odd points get a left offset and even points a right offset of up to one unit, so
             // trucks do not trace identical lines.
             float RandomPosX = (Start_Index % 2 != 0) ? RandomHelper.Range(-1f, 0f) : RandomHelper.Range(0f, 1f);
-            m_MoveTweener = transform.DOMove(path[Start_Index].position + new Vector3(RandomPosX, 0), movespeed).OnComplete(() => {
+            m_MoveTweener = transform.DOMove(path[Start_Index].position + new Vector3(RandomPosX, 0), moveDuration).OnComplete(() => {
                 // Each leg chains the next leg from its OnComplete until the target index is
                 // reached.
                 if (Start_Index >= Target_Index)
@@ -178,7 +178,7 @@ namespace SydaTia.Game
             }
             // The truck faces a side set by whether the stall id is even or odd.
             m_ShopperSkele.transform.localScale = new Vector3(m_Booth.booth_id % 2 == 0 ? 1 : -1, 1, 1);
-            transform.DOMove(endpos, movespeed).OnComplete(() => {
+            transform.DOMove(endpos, moveDuration).OnComplete(() => {
                 m_IngImg.gameObject.SetActive(true);
                 m_CountText.text = string.Format("0/{0}", AllCount);
                 isTimerDown = true;

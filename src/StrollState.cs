@@ -14,7 +14,7 @@ namespace SydaTia.Game
 
 		private Tweener m_MoveTweener;
 
-		private float movespeed = 7f;
+		private float moveDuration = 7f;
 		
 		public StrollState (FSMSystem fsm, Customer man)
 		{
@@ -43,11 +43,10 @@ namespace SydaTia.Game
 			float direction = path [Start_Index].position.x - m_Customer.transform.position.x > 0 ? 1 : -1;
 			m_Customer.transform.localScale = new Vector3 (direction, 1, 1);
 			// Even path points get a random x offset to the right and odd ones to the left, so
-			// walkers do not all follow one line. In DOTween, movespeed is the duration of each
-			// leg in seconds, not a speed.
+			// walkers do not all follow one line.
 			float dis = (Start_Index % 2 == 0) ? Qarth.RandomHelper.Range (0f, 1f) : Qarth.RandomHelper.Range (-1f, 0f);
 			
-			m_MoveTweener = m_Customer.transform.DOMove (path [Start_Index].position+new Vector3(dis,0,0), movespeed, false).
+			m_MoveTweener = m_Customer.transform.DOMove (path [Start_Index].position+new Vector3(dis,0,0), moveDuration, false).
 				OnComplete (delegate {
 				// Walks one point per leg, from Start_Index up to and including Target_Index.
 				if (Start_Index >= Target_Index) {

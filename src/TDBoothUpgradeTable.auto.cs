@@ -46,12 +46,12 @@ namespace SydaTia.Game
         {
             if (m_BoothPeriodLevel.ContainsKey(id))
             {
-                List<int> boothIdList = m_BoothPeriodLevel[id];
-                for (int i = boothIdList.Count - 1; i >= 0; i--)
+                List<int> periodIdList = m_BoothPeriodLevel[id];
+                for (int i = periodIdList.Count - 1; i >= 0; i--)
                 {
-                    if (level >= GetData(boothIdList[i]).periodStartLevel)
+                    if (level >= GetData(periodIdList[i]).periodStartLevel)
                     {
-                        return boothIdList[i];
+                        return periodIdList[i];
                     }
                 }
                 // A level below every start level logs an error and falls back to row ID 1. An

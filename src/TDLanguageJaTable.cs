@@ -22,10 +22,10 @@ namespace SydaTia.Game
         /// </summary>
         public void ReadRow(DataStreamReader dataR,int[] filedIndex)
         {
-            int filedCount = dataR.MoreFieldOnRow();
-            while (filedCount!=-1)
+            int index = dataR.MoreFieldOnRow();
+            while (index!=-1)
             {
-                switch(filedIndex[filedCount])
+                switch(filedIndex[index])
                 {
                     case 0:
                         m_Id = dataR.ReadString();
@@ -34,7 +34,7 @@ namespace SydaTia.Game
                         m_Key = dataR.ReadString();
                         break;
                 }
-                filedCount = dataR.MoreFieldOnRow();
+                index = dataR.MoreFieldOnRow();
             }
         }
         /// <summary>

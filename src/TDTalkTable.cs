@@ -25,7 +25,7 @@ namespace SydaTia.Game
 		/// <summary>
 		/// One of the booth's lines, drawn at random; empty when the booth has none.
 		/// </summary>
-		public static string GetBoothTalkDicID(int boothId)
+		public static string GetRandomBoothTalk(int boothId)
 		{
 			List<TDTalk> list;
 			if (!m_BoothTalkDic.TryGetValue(boothId, out list) || list.Count == 0)

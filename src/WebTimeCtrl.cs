@@ -82,7 +82,7 @@ namespace SydaTia.Game
 
 
         // 获取指定时间的时间戳(10位时间戳)
-        private long GetDateTime(int year, int month, int day, int hour, int minute, int second)
+        private long GetTimestamp(int year, int month, int day, int hour, int minute, int second)
         {
             // Stays 0 when the arguments form no valid date, such as hour 24.
             long time = 0;
@@ -102,21 +102,21 @@ namespace SydaTia.Game
             return time;
         }
         // 获取当前时间的时间戳(10位时间戳)
-        private long SetDateTime(DateTime dateTime)
+        private long GetTimestamp(DateTime dateTime)
         {
-            return GetDateTime(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
+            return GetTimestamp(dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
         }
 
         // 获取指定数值当前时间的时间戳(10位时间戳)
         private long GetTimeToday(int hour)
-        {            return GetDateTime(m_dateTime.Year, m_dateTime.Month, m_dateTime.Day, hour, 0, 0);
+        {            return GetTimestamp(m_dateTime.Year, m_dateTime.Month, m_dateTime.Day, hour, 0, 0);
         }
 
         // 当天的10-12时
         public bool CheckIs10_12()
         {
             // Both ends inclusive: 10:00:00 and 12:00:00 count as inside, 12:00:01 does not.
-            if (SetDateTime(m_dateTime) >= GetTimeToday(10) && SetDateTime(m_dateTime) <= GetTimeToday(12))
+            if (GetTimestamp(m_dateTime) >= GetTimeToday(10) && GetTimestamp(m_dateTime) <= GetTimeToday(12))
             {
                 return true;
             }
@@ -129,7 +129,7 @@ namespace SydaTia.Game
         // 当天的18-20时
         public bool CheckIs18_20()
         {
-            if (SetDateTime(m_dateTime) >= GetTimeToday(18) && SetDateTime(m_dateTime) <= GetTimeToday(20))
+            if (GetTimestamp(m_dateTime) >= GetTimeToday(18) && GetTimestamp(m_dateTime) <= GetTimeToday(20))
             {
                 return true;
             }
@@ -142,7 +142,7 @@ namespace SydaTia.Game
         // 当天的20-22时
         public bool CheckIs20_22()
         {
-            if (SetDateTime(m_dateTime) >= GetTimeToday(20) && SetDateTime(m_dateTime) <= GetTimeToday(22))
+            if (GetTimestamp(m_dateTime) >= GetTimeToday(20) && GetTimestamp(m_dateTime) <= GetTimeToday(22))
             {
                 return true;
             }

@@ -176,7 +176,7 @@ namespace SydaTia.Game
 	public class QueueMoveState : FSMState
     {
 		private Tweener m_MoveTweener;
-		private float movespeed = 6f;
+		private float moveDuration = 6f;
 
 		public QueueMoveState(FSMSystem fsm, Customer man)
 		{
@@ -193,9 +193,8 @@ namespace SydaTia.Game
 			
 			m_Customer.PlayAni(0, "walk", true);
 
-			// Despite the name, this value is the tween duration in seconds, so every queue move
-			// takes 3 s whatever its distance.
-			movespeed = 3f;
+			// Every queue move takes 3 s whatever its distance.
+			moveDuration = 3f;
 			ManMove(m_Customer.transform.position, m_Customer.ChecekQueueMoveEndPos(), () =>
 			{
 					// Arriving at the end of the queue always hands the customer over to waiting.
@@ -220,7 +219,7 @@ namespace SydaTia.Game
 
 		private void ManMove(Vector3 startpos, Vector3 endPos, Action Act = null)
 		{
-			m_MoveTweener = m_Customer.gameObject.transform.DOMove(endPos, movespeed)
+			m_MoveTweener = m_Customer.gameObject.transform.DOMove(endPos, moveDuration)
 			.OnComplete(() =>
 			{
 				//到达和激活毫无关联，到达只是位置，
