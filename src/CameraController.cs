@@ -21,12 +21,12 @@ namespace SydaTia.Game
         [HideInInspector]
         public List<Vector4> m_Frame;
 
+        private int TouchTimer = -1;
+        private int ZoomTimer = -1;
         /// <summary>
         /// While WaitForEnable is true, ActiveCamera and CantouchCamera ignore every call, so a
         /// forced move cannot be cut short by UI unlocking touch.
         /// </summary>
-        private int TouchTimer = -1;
-        private int ZoomTimer = -1;
         private bool WaitForEnable;
         public Camera Camera
         {

@@ -297,8 +297,8 @@ namespace SydaTia.Game
             }
             //生成潜在客户倍率
             m_CreatEnterBoothCount = (int)Mathf.Ceil(Seven_UnlockedBoothDic.Count * 1f / 1.5f);
-            // Interval in seconds, capped at 3: with 3 booths and a total rate of 1200, 800*3/1200
-            // = 2 seconds. A zero total rate divides to infinity and the cap gives 3.
+            // Interval in seconds, capped at 3: with 4 booths (a multiplier of 3) and a total rate
+            // of 1200, 800*3/1200 = 2 seconds. A zero total rate divides to infinity and the cap gives 3.
             m_CreateCustomerInterval = Mathf.Min(((800 * m_CreatEnterBoothCount) / consumerate), 3000) / 1000f;
             return m_CreateCustomerInterval;
 

@@ -52,8 +52,7 @@ namespace SydaTia.Game
                 TMonoSingleton<UIMgr>.S.OpenPanel(UIID.OfflinePanel, DataClassHandler<GameData>.data.m_Offlinetime);
             }
 
-            // EffectControl sets up its own MoneyCollect pool last, after the main panel exists,
-            // which it needs for coin targets.
+            // EffectControl sets up its own MoneyCollect pool last.
             TMonoSingleton<EffectControl>.S.InitMgr();
 
         }

@@ -47,7 +47,7 @@ namespace SydaTia.Game
 
         private void OnClickF1()
         {
-            // Debug key: adds 100 coins and passes along GameCtrl's StreetDaimond.
+            // Debug key: adds 100 diamonds (GameCtrl's StreetDaimond).
             DataClassHandler<GameData>.data.AddCoin(100, TMonoSingleton<GameCtrl>.S.StreetDaimond);
         }
 

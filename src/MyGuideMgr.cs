@@ -172,9 +172,8 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Resumes only the first unfinished step among ids 1 to 5, then returns. Undone step i
-        /// repeats what finishing step i-1 triggers, e.g. undone 3 respawns the guide customer just
-        /// as finishing 2 does.
+        /// Resumes only the first unfinished step among ids 1 to 5, then returns. For example,
+        /// undone 3 respawns the guide customer just as finishing 2 does.
         /// </summary>
         public void CheckUndoneGuide()
         {

@@ -45,8 +45,8 @@ namespace SydaTia.Game
 
             //注册AB包面板
             UIDataTable.AddPanelData<EngineUI>(EngineUI.FloatMessagePanel, null, "Common/FloatMessagePanel", true, (int)UIManager.EUILayer.Top);
-            // Messages, masks and fades in this group go on the Top layer, while most game panels
-            // use Bot.
+            // Messages, the mask and the fade go on the Top layer; the guide's highlight and hand,
+            // like most game panels, use Bot.
             UIDataTable.AddPanelData<EngineUI>(EngineUI.MsgBoxPanel, null, "Common/MsgBoxPanel", true, (int)UIManager.EUILayer.Top);
             UIDataTable.AddPanelData<EngineUI>(EngineUI.HighlightMaskPanel, null, "Guide/HighlightMaskPanel", true, (int)UIManager.EUILayer.Bot);
             UIDataTable.AddPanelData<EngineUI>(EngineUI.GuideHandPanel, null, "Guide/GuideHandPanel", true, (int)UIManager.EUILayer.Bot);
